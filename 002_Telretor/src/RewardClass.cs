@@ -1,0 +1,109 @@
+using System;
+using Telretor.Platform.Ad;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using EventType = Telretor.Platform.Ad.EventType;
+
+/// <summary>
+/// Component that bridges rewarded-ad calls to the Android plugin and reports the outcome back
+/// through static callbacks.
+/// </summary>
+[AddComponentMenu("NGUI/Internal/AMenu")]
+public class RewardClass : MonoBehaviour
+{
+
+    #region 回调
+    public static RewardClass mInstance;
+
+
+    public static Action<bool> myAction;
+    public static void LogString(string text)
+    {
+        Debug.LogError(text);
+    }
+
+    /// <summary>
+    /// Calls the plugin with the same two arguments as showRewardAd but leaves myAction2 as it was.
+    /// </summary>
+    public static void showRewardVideo()
+    {
+        AndroidJavaClass mToastClass = new AndroidJavaClass("com.google.littleDog.ReviewGuide");
+        object[] toastParams = new object[2];
+        toastParams[0] = 200L;
+        toastParams[1] = 1;
+        mToastClass.CallStatic("postShowReviewGuide", toastParams);
+    }
+
+    public void Start()
+    {
+        // Start and Update both rename the object and reclaim mInstance every frame, so the last
+        // active instance always wins.
+        name = "RewardUtils";
+        mInstance = this;
+        LogString("my class start");
+    }
+
+    public void Update()
+    {
+        name = "RewardUtils";
+        mInstance = this;
+    }
+
+    public static Action<EventType> myAction2;
+
+    /// <summary>
+    /// Creates the host object only when no instance exists yet; calling it again does nothing.
+    /// </summary>
+    public static void init()
+    {
+        if (mInstance == null)
+        {
+            var go = new GameObject("RewardUtils");
+            mInstance = go.AddComponent<RewardClass>();
+
+            Debug.LogError("初始化完成....");
+        }
+    }
+
+    /// <summary>
+    /// Reports success to myAction; myAction2, which showRewardAd sets, is not called here.
+    /// </summary>
+    public void giveReward()
+    {
+        if (myAction != null)
+        {
+            myAction(true);
+        }
+    }
+
+    /// <summary>
+    /// Stores the callback before calling the plugin, so any result reported through myAction2
+    /// reaches this caller.
+    /// </summary>
+    public static void showRewardAd(Action<EventType> action)
+    {
+
+        Debug.LogError("我们自己的类被调用了");
+        myAction2 = action;
+
+        AndroidJavaClass mToastClass = new AndroidJavaClass("com.google.littleDog.ReviewGuide");
+        object[] toastParams = new object[2];
+        toastParams[0] = 200L;
+        toastParams[1] = 1;
+        mToastClass.CallStatic("postShowReviewGuide", toastParams);
+    }
+
+    /// <summary>
+    /// Reports failure to the same myAction callback that giveReward uses.
+    /// </summary>
+    public void rewardFail()
+    {
+        if (myAction != null)
+        {
+            myAction(false);
+        }
+    }
+
+    #endregion
+}

@@ -1,0 +1,30 @@
+using System;
+using DG.Tweening;
+using Telretor.Entities;
+using Telretor.Application.Managers;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// Room prop that picks one of its meshes at random each time it is taken from the pool.
+    /// </summary>
+    public class Shelf_1 : RoomObject, IPoolable
+    {
+        #region FIELDS
+        public Mesh[] meshes;
+        public float y = -13.0f;
+        public float width = 170;
+        #endregion FIELDS
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            // Throws when meshes is empty.
+            var meshId = UnityEngine.Random.Range(0, meshes.Length);
+            var tempMesh = meshes[meshId];
+            GetComponent<MeshFilter>().mesh = tempMesh;
+        }
+    }
+}

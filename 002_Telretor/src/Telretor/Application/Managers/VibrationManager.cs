@@ -1,0 +1,72 @@
+using UnityEngine;
+
+using System;
+using Telretor.Application;
+
+namespace Telretor.Application.Managers
+{
+    public static class VibrationManager
+    {
+        static Action<int> OnPlayerTouchedDashLineMethod;
+        static Action OnReviveDefaultTimerMethod;
+        static Action OnReviveFinalTimerMethod;
+
+        public static void Initialize()
+        {
+            Subscribe();
+        }
+
+        /// <summary>
+        /// Each delegate is created once and cached, so the same instance is added to the events;
+        /// calling Subscribe again still adds a second handler and doubles the vibration.
+        /// </summary>
+        static void Subscribe()
+        {
+            if (OnPlayerTouchedDashLineMethod == null) { OnPlayerTouchedDashLineMethod = new Action<int>(OnPlayerTouchedDashLine); }
+            EventsManager.PlayerTouchedDashLine += OnPlayerTouchedDashLineMethod;
+
+            if (OnReviveDefaultTimerMethod == null) { OnReviveDefaultTimerMethod = new Action(OnReviveDefaultTimer); }
+            EventsManager.ReviveDefaultTimer += OnReviveDefaultTimerMethod;
+
+            if (OnReviveFinalTimerMethod == null) { OnReviveFinalTimerMethod = new Action(OnReviveFinalTimer); }
+            EventsManager.ReviveFinalTimer += OnReviveFinalTimerMethod;
+        }
+
+        static void OnReviveDefaultTimer()
+        {
+            Vibration.Vibrate(Vibration.Style.LIGHT);
+        }
+
+        static void OnReviveFinalTimer()
+        {
+            Vibration.Vibrate(Vibration.Style.LIGHT);
+        }
+
+        /// <summary>
+        /// Strength rises with the perfect-mode streak: 1 gives LIGHT, 2 MEDIUM, 3 HEAVY; 0 or
+        /// anything above 3 falls back to LIGHT.
+        /// </summary>
+        static void OnPlayerTouchedDashLine(int perfectModeDashLinesCollected)
+        {
+            switch (perfectModeDashLinesCollected)
+            {
+                case 1:
+                    Vibration.Vibrate(Vibration.Style.LIGHT);
+                    break;
+                case 2:
+                    Vibration.Vibrate(Vibration.Style.MEDIUM);
+                    break;
+                case 3:
+                    Vibration.Vibrate(Vibration.Style.HEAVY);
+                    break;
+                default:
+                    Vibration.Vibrate(Vibration.Style.LIGHT);
+                    break;
+            }
+        }
+
+        static void Unsubscribe()
+        {
+        }
+    }
+}
