@@ -4,7 +4,6 @@ using System.Collections;
 using DG.Tweening;
 
 using Telretor;
-using Telretor.Main;
 using Telretor.Entities;
 using Telretor.Audio;
 using Telretor.Application.Managers;

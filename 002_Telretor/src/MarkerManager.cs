@@ -4,6 +4,7 @@ using Telretor.Application;
 using Telretor.Application.Entities;
 using Telretor.Application.Managers;
 using Telretor.Audio;
+using Telretor.Entities;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -277,7 +278,7 @@ public class MarkerManager : MonoBehaviour
             DestroyMarker();
         }
         CreateMarker();
-        if (Telretor.Audio.Sound.state == Telretor.Audio.Sound.State.Unmmuted)
+        if (Telretor.Audio.Sound.state == Telretor.Audio.Sound.State.ENABLED)
         {
             audioTexture.source.Play();
         }

@@ -5,10 +5,7 @@ using DG.Tweening;
 
 using Telretor;
 using Telretor.Application;
-using Telretor.Monetization;
-using Telretor.Monetization.Managers;
 using Telretor.Platform;
-using Telretor.Main;
 using Telretor.Application.Managers;
 using System.Collections;
 using Telretor.Entities;

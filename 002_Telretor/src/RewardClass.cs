@@ -1,5 +1,4 @@
 using System;
-using Telretor.Platform.Ad;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

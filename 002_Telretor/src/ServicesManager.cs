@@ -6,7 +6,6 @@ using Object = UnityEngine.Object;
 using Telretor;
 using Telretor.Application;
 using Telretor.Application.Managers;
-using Telretor.Application.Notifications;
 using Telretor.Platform;
 
 public static class ServicesManager
@@ -34,7 +33,7 @@ public static class ServicesManager
     {
         Func<float> GetDelayTime = () => 5;
 
-        if (Internet.Status() == Telretor.Platform.Internet.Type.DISABLED)
+        if (Internet.Status() == Telretor.Platform.Internet.Type.NONE)
         {
             action(false);
             return;
@@ -45,11 +44,11 @@ public static class ServicesManager
             Ad.Fetch(Telretor.Platform.Ad.Type.VIDEO);
             Ad.Show(Telretor.Platform.Ad.Type.VIDEO, state =>
             {
-                // Any ad event cancels the timeout, even one that is neither COMPLETE nor CLOSED,
-                // after which action is only called on a later COMPLETE or CLOSED.
+                // Any ad event cancels the timeout, even one that is neither SUCCESS nor HIDE,
+                // after which action is only called on a later SUCCESS or HIDE.
                 DOTween.Kill("services.promotion");
                 
-                if (state != Telretor.Platform.Ad.EventType.COMPLETE && state != Telretor.Platform.Ad.EventType.CLOSED)
+                if (state != Telretor.Platform.Ad.EventType.SUCCESS && state != Telretor.Platform.Ad.EventType.HIDE)
                     return;
 
                 EventsManager.OnHideLoading(() => action(true));
@@ -75,14 +74,14 @@ public static class ServicesManager
         RewardClass.showRewardVideo();
         Debug.LogError("我被调用了....");
 
-        // Only REWARDED and CLOSED reach action; other states just hide the loading screen.
-        Ad.Show(Telretor.Platform.Ad.Type.REWARDED_VIDEO, state =>
+        // Only SUCCESS and HIDE reach action; other states just hide the loading screen.
+        Ad.Show(Telretor.Platform.Ad.Type.INCENTIVIZED, state =>
         {
             EventsManager.OnHideLoading(() =>
             {
-                if (state == Telretor.Platform.Ad.EventType.REWARDED)
+                if (state == Telretor.Platform.Ad.EventType.SUCCESS)
                     action(true);
-                else if (state == Telretor.Platform.Ad.EventType.CLOSED)
+                else if (state == Telretor.Platform.Ad.EventType.HIDE)
                     action(false);
             });
         }, ApplicationManager.ToogleGame);
@@ -93,7 +92,7 @@ public static class ServicesManager
     {
         Func<float> GetDelayTime = () => 15;
 
-        if (Internet.Status() == Telretor.Platform.Internet.Type.DISABLED)
+        if (Internet.Status() == Telretor.Platform.Internet.Type.NONE)
         {
             action(false);
             return;
@@ -130,7 +129,7 @@ public static class ServicesManager
     {
         Func<float> GetDelayTime = () => 2;
         
-        if (Internet.Status() == Telretor.Platform.Internet.Type.DISABLED)
+        if (Internet.Status() == Telretor.Platform.Internet.Type.NONE)
         {
             action(false);
             return;
@@ -146,8 +145,8 @@ public static class ServicesManager
                 Share.Picture(string.Format("OMG! I've completed {0} levels in #PenRun! Try to beat my result!\n{1}", LevelsManager.lastAvailable - 1, Settings_Parameters.GetStoreLink(Settings.GetInstance())), (state, service) =>
                     EventsManager.OnHideLoading(() =>
                     {
-                        // Every share state other than FAILED counts as success.
-                        if (state != Share.State.FAILED)
+                        // Every share state other than NONE counts as success.
+                        if (state != Share.State.NONE)
                             action(true);
                         else
                             action(false);
@@ -163,12 +162,11 @@ public static class ServicesManager
                 // States not listed here hide the loading screen without calling action.
                 switch(state)
                 {
-                    case Purchases.State.COMPLETE:
+                    case Purchases.State.SUCCESS:
                         action(true);
                         break;
-                    case Purchases.State.FAILED:
-                    case Purchases.State.NOT_ALLOWED:
-                    case Purchases.State.ALREADY:
+                    case Purchases.State.FAIL:
+                    case Purchases.State.CANCEL:
                         action(false);
                         break;
                 }
@@ -180,15 +178,14 @@ public static class ServicesManager
         EventsManager.OnShowLoading(() => Purchases.Restore(state =>
             EventsManager.OnHideLoading(() =>
             {
-                // Same mapping as Purchase: only COMPLETE reports success.
+                // Same mapping as Purchase: only SUCCESS reports success.
                 switch(state)
                 {
-                    case Purchases.State.COMPLETE:
+                    case Purchases.State.SUCCESS:
                         action(true);
                         break;
-                    case Purchases.State.FAILED:
-                    case Purchases.State.NOT_ALLOWED:
-                    case Purchases.State.ALREADY:
+                    case Purchases.State.FAIL:
+                    case Purchases.State.CANCEL:
                         action(false);
                         break;
                 }

@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using Telretor;
 using Telretor.Entities;
-using Telretor.Entities.Nodes;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DefaultNamespace.Scene;
 using Telretor.Entities;
 
 namespace Telretor

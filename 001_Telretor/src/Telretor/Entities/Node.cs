@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Telretor.Entities
+namespace Telretor
 {
     /// <summary>
     /// Base scene object. Create and Destroy toggle the GameObject and states.create instead of

@@ -603,7 +603,7 @@ namespace Telretor.Platform
         }
         
         /// <summary>
-        /// Time is always resumed, but sources are unpaused only while Music.state is PLAY. This
+        /// Time is always resumed, but sources are unpaused only while Music.state is ENABLED. This
         /// way, audio the player has switched off stays silent.
         /// </summary>
         private static void OnResume(bool audio = false)
@@ -614,7 +614,7 @@ namespace Telretor.Platform
             {
                 switch (Music.state)
                 {
-                    case Music.State.PLAY:
+                    case Music.State.ENABLED:
                         
                         AudioSource[] sources = (AudioSource[]) Resources.FindObjectsOfTypeAll(typeof(AudioSource));
                         
@@ -622,7 +622,7 @@ namespace Telretor.Platform
                             sources[i].UnPause();
                         break;
                     
-                    case Music.State.STOP:
+                    case Music.State.DISABLED:
                         break;
                 }
             }

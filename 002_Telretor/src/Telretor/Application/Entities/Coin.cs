@@ -1,7 +1,6 @@
 using Telretor;
 using Telretor.Entities;
 using System;
-using Telretor.Application.UI;
 using UnityEngine;
 using DG.Tweening;
 using Random = UnityEngine.Random;

@@ -1,4 +1,3 @@
-using Telretor.Application.UI;
 using Telretor.Entities;
 using UnityEngine;
 

@@ -43,7 +43,7 @@ namespace Telretor.Application.Entities
                 GetComponent<Camera>().Render();
             }, () => {
                 Node_Camera.SetRenderTexture(this, null);
-            });
+            }, 0, 0);
             Destroy(true);
         }
     }

@@ -1,4 +1,3 @@
-using Telretor.Application.Notifications;
 using Telretor.Audio;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using UnityEngine;
-using Telretor.Extensions;
 using Telretor.Entities;
 
 namespace Telretor.Application.Managers
@@ -142,7 +141,7 @@ namespace Telretor.Application.Managers
         
         private static void OnSwitchedOff() { }
         
-        private static void OnButtonClicked(Entities.Button button)
+        private static void OnButtonClicked(Button button)
         {
             // Buttons flagged disableStaticHandlers get no click sound from here.
             if (button.disableStaticHandlers)

@@ -5,10 +5,7 @@ using DG.Tweening;
 using Telretor.Entities;
 using Telretor.Application.Managers;
 using Telretor;
-using Telretor.Application.Events;
-using Telretor.Application.Layouts;
 using Telretor.Platform;
-using Telretor.Platform.Models;
 using UnityEngine;
 using UnityEngine.UI;
 

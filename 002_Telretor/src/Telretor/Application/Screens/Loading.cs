@@ -42,18 +42,18 @@ namespace Telretor.Application.Screens
         protected virtual void OnLoading()
         {
             Internet.Type internetType = Internet.Status();           
-            bool isInternetAvaliable = internetType != Internet.Type.NOT_AVAILABLE;
+            bool isInternetAvaliable = internetType != Internet.Type.NONE;
             
-            // Without internet, or with the FREEZE ad state, the menu opens straight away.
+            // Without internet, or with the DISABLE ad state, the menu opens straight away.
             if (isInternetAvaliable)
             {
                 Ad.State adBehavior = Ad.state;
                 
-                if (adBehavior == Ad.State.FREEZE)
+                if (adBehavior == Ad.State.DISABLE)
                 {
                     StatesManager.ChangeState(StatesManager.State.MENU);
                 }
-                else if (adBehavior == Ad.State.DELAY)
+                else if (adBehavior == Ad.State.ENABLE)
                 {
                     Show();
                     // The background is set fully opaque at once instead of waiting for the 0.2

@@ -1,5 +1,4 @@
 using Telretor.Entities;
-using Telretor.Tweening;
 
 namespace Telretor.Application.Screens
 {
@@ -78,7 +77,7 @@ namespace Telretor.Application.Screens
 
         public void OnDebugClick()
         {
-            Telretor.Platform.Ad.Show(Telretor.Platform.Ad.Type.ON_GAMEOVER);
+            Telretor.Platform.Ad.Show(Telretor.Platform.Ad.Type.INTERSTITIAL);
         }
 
         public void OnRateClick()

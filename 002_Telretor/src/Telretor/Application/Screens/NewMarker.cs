@@ -1,6 +1,5 @@
 using System.Collections;
 using Telretor.Entities;
-using Telretor.Tweening;
 using UnityEngine;
 using DG.Tweening;
 

@@ -1,6 +1,5 @@
 using Telretor.Audio;
 using Telretor.Entities;
-using Telretor.Entities.Texts;
 
 namespace Telretor.Application.Screens
 {

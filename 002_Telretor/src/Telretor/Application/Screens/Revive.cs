@@ -1,9 +1,7 @@
 using System.Collections;
 using Telretor.Audio;
-using Telretor.Animation;
 using Telretor.Managers;
 using Telretor.Entities;
-using Telretor.Tweening;
 using UnityEngine;
 
 namespace Telretor.Application.Screens

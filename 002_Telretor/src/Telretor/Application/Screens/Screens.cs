@@ -4,7 +4,6 @@ using UnityEngine;
 using Telretor;
 using Telretor.Application.Managers;
 using UnityEngine.UI;
-using Telretor.Interfaces;
 using DG.Tweening;
 using Telretor.Platform;
 using Text = Telretor.Entities.Text;

@@ -1,5 +1,4 @@
 using Telretor.Audio;
-using Telretor.Tweening;
 using Telretor.Entities;
 using System.Collections.Generic;
 using UnityEngine;
@@ -122,7 +121,7 @@ namespace Telretor.Application.Screens
 
             Social();
 
-            if (Vibration.state == Vibration.State.DISABLED)
+            if (Vibration.state == Vibration.State.DISABLE)
             {
                 vibration.SetState(false);
             }
@@ -206,7 +205,7 @@ namespace Telretor.Application.Screens
             vibration.Switch();
             Vibration.ChangeState();
             // Gives a heavy buzz only when switching on, as feedback that vibration now works.
-            if(Vibration.state == Vibration.State.ENABLED)
+            if(Vibration.state == Vibration.State.ENABLE)
             {
                 Vibration.Vibrate(Vibration.Style.HEAVY);
             }
@@ -373,7 +372,7 @@ namespace Telretor.Application.Screens
         /// </summary>
         public void NoAd()
         {
-            Telretor.Platform.Ad.ChangeState(Telretor.Platform.Ad.State.DISABLED);
+            Telretor.Platform.Ad.ChangeState(Telretor.Platform.Ad.State.DISABLE);
             noAdd.Destroy();
             buttons.Remove(noAdd);
             Buttons();

@@ -1,6 +1,4 @@
-using Telretor.Tweening;
 using Telretor.Entities;
-using Telretor.Entities.Texts;
 using Esoteric.Spine.Unity;
 using UnityEngine;
 
