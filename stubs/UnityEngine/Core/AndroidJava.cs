@@ -122,7 +122,7 @@ namespace UnityEngine
 		private object Invoke(bool isStatic, string methodName, object[] args)
 		{
 			args = args ?? new object[0];
-			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
+			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | (isStatic ? BindingFlags.Static | BindingFlags.FlattenHierarchy : BindingFlags.Instance);
 
 			if (isStatic || this.instance != null)
 			{

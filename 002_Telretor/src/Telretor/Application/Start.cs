@@ -28,14 +28,14 @@ namespace Telretor.Application
         /// </summary>
         const string SkeletonJson = "{\"animations\":{\"Show\":{\"duration\":2},\"show\":{\"duration\":0.5,\"events\":[{\"name\":\"Star\",\"time\":0.3}]},\"gift\":{\"duration\":1,\"events\":[{\"name\":\"Zipper\",\"time\":0.5}]}}}";
         const int LevelCount = 10, MarkerTextures = 12;   // as many as structure.levels and structure.store name
-        const string Social = "socialShareButton socialVideoButton socialRateButton socialButton1Facebook socialButton2Tweeter socialButton3Instagram levelsText CoinText test";
+        // The fields Finish and GameOver share.
+        const string Results = "socialShareButton socialVideoButton socialRateButton socialButton1Facebook socialButton2Tweeter socialButton3Instagram levelsText CoinText test";
 
         static readonly Type MF = typeof(MeshFilter), MR = typeof(MeshRenderer), Box = typeof(BoxCollider);
         static Mesh cube;
         static Material material;
         static Sprite sprite;
         static SkeletonDataAsset skeleton;
-        static Transform holder;
 
         // Prefabs -------------------------------------------------------------
 
@@ -50,7 +50,7 @@ namespace Telretor.Application
             sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
             skeleton = Skeleton(new TextAsset(SkeletonJson));
             // Prefabs sit under an inactive object, so they never wake.
-            holder = new GameObject("Prefabs").transform;
+            Transform holder = new GameObject("Prefabs").transform;
             holder.gameObject.SetActive(false);
 
             // One prefab per pooled Node type, under "Prefabs/<type>".
@@ -234,11 +234,11 @@ namespace Telretor.Application
             Fill(NewScreen<Levels>(root), "coinText content");
 
             Finish finish = NewScreen<Finish>(root);
-            Fill(finish, Social + " gift");
+            Fill(finish, Results + " gift");
             finish.@global = global;
             finish.socialImage = new[] { finish.socialButton1Facebook, finish.socialButton2Tweeter, finish.socialButton3Instagram };
             GameOver over = NewScreen<GameOver>(root);
-            Fill(over, Social + " gift gameOverText");
+            Fill(over, Results + " gift gameOverText");
             over.markerManager = markers;
             over.socialImage = new[] { over.socialButton1Facebook, over.socialButton2Tweeter, over.socialButton3Instagram };
             Complete complete = NewScreen<Complete>(root);

@@ -64,7 +64,7 @@ namespace Telretor.Application.Managers
         
         public static IEnumerable<T> GetPoolElements<T>() where T : Node
         {
-            return GetPool<T>().GetElements().Cast<T>();
+            return GetPool<T>().GetElements().Cast<T>().ToList();
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Telretor.Application.Managers
         public static IEnumerable<T> GetPoolsElements<T>() where T : Node
         {
             foreach (var pool in GetPools<T>())
-                foreach (var node in pool.GetElements())
+                foreach (var node in pool.GetElements().ToList())
                 {
                     var element = (T) node;
                     yield return element;
