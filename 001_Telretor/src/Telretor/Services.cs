@@ -108,7 +108,7 @@ namespace Telretor
 
 			/// <summary>
 			/// Automatic calls only try once per session; a failed or declined sign-in is not
-			/// retried automatically, and later automatic calls report false.
+			/// retried automatically, and later automatic calls report whether the player is signed in.
 			/// </summary>
 			public static void Connect(bool automatic, System.Action<bool> action = null)
 			{
@@ -136,7 +136,7 @@ namespace Telretor
 				}
 				else
 				{
-					if (action != null) { action(false); }
+					if (action != null) { action(State()); }
 				}
 			}
 

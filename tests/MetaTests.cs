@@ -1,0 +1,615 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+
+using Telretor.Application.Managers;
+using Telretor.Application.Screens;
+using UnityEngine;
+using Xunit;
+
+using Object = UnityEngine.Object;
+using State = StatesManager.State;
+
+namespace Telretor.Tests
+{
+    /// <summary>
+    /// The game's jobs around play: settings, store, gift, share, ads, music and sounds, and the
+    /// rewarded video. Whole-game jobs run the example host as a child process; what the status
+    /// line can't show (audio sources, ad state, stand-in answers) runs in process, in a game of
+    /// its own (see Isolated).
+    /// </summary>
+    public class MetaTests
+    {
+        // Helpers -------------------------------------------------------------
+
+        const string ToMenu = "frames 300";
+
+        /// <summary>A game whose saved prefs hold the given "key value" ints, as on a device that played before.</summary>
+        static Game Saved(params string[] prefs)
+        {
+            var game = new Game();
+            Directory.CreateDirectory(Path.Combine(game.home, ".telretor"));
+            File.WriteAllLines(Path.Combine(game.home, ".telretor", "prefs.txt"), prefs.Select(p => "int " + p));
+            return game;
+        }
+
+        /// <summary>Runs a launch; returns one status line a command. No exception may be logged.</summary>
+        static List<string> Run(Game game, params string[] commands)
+        {
+            game.Run(commands);
+            Assert.DoesNotContain("Exception", game.errors);
+            List<string> status = game.lines.Where(l => l.StartsWith("state=")).ToList();
+            Assert.Equal(commands.Length, status.Count);
+            return status;
+        }
+
+        static List<string> Errors(Game game) => game.lines.Where(l => l.StartsWith("error:")).ToList();
+
+        static string StateOf(string line) => Game.Field(line, "state");
+
+        static int Coins(string line) => int.Parse(Game.Field(line, "coins"));
+
+        static string Pref(Game game, string key) => game.Prefs().TryGetValue(key, out string value) ? value : null;
+
+        // Settings ------------------------------------------------------------
+
+        [Fact]
+        public void Settings_Switches_AreSavedAndReadBackOnNextLaunch()
+        {
+            Game game = new Game();
+            string[] flip = { ToMenu, "click Menu OnSettingsClick", "frames 30", "click Settings OnMusicToggleClick", "click Settings OnSoundToggleClick", "click Settings OnVibrationToggleClick", "frames 60" };
+            Assert.Equal("SETTINGS", StateOf(Run(game, flip).Last()));
+            Assert.Empty(Errors(game));
+            foreach (string key in new[] { "states.music", "states.sound", "states.vibration" })
+            {
+                Assert.Equal("1", Pref(game, key));
+            }
+
+            // The next launch starts from the saved switches: one more flip turns each back on.
+            Run(game, flip);
+            Assert.Empty(Errors(game));
+            foreach (string key in new[] { "states.music", "states.sound", "states.vibration" })
+            {
+                Assert.Equal("0", Pref(game, key));
+            }
+        }
+
+        [Fact]
+        public void Settings_EachSocialLink_Pays20CoinsOnce_EvenAfterRelaunch()
+        {
+            Game game = new Game();
+            string[] links = { ToMenu, "click Menu OnSettingsClick", "frames 30",
+                "click Settings OnFaceBookClick", "frames 300", "click Settings OnTwitterClick", "frames 300",
+                "click Settings OnInstagramClick", "frames 300", "click Settings OnReturnButton", "frames 30" };
+            List<string> status = Run(game, links);
+            Assert.Empty(Errors(game));
+            // Each claim goes through the gift screen and back to the settings, then to the menu.
+            Assert.Equal(new[] { "LOADING", "MENU", "SETTINGS", "GIFT", "SETTINGS", "GIFT", "SETTINGS", "GIFT", "SETTINGS", "MENU" }, game.States());
+            Assert.Equal(60, Coins(status.Last()));
+
+            status = Run(game, links);
+            Assert.Equal(60, Coins(status.Last()));
+            Assert.DoesNotContain("GIFT", game.States());
+        }
+
+        [Fact]
+        public void Settings_NoAds_UnpaidPurchase_LeavesAdsOn()
+        {
+            Game game = new Game();
+            Assert.Equal("SETTINGS", StateOf(Run(game, ToMenu, "click Menu OnSettingsClick", "frames 30", "click Settings OnNoADClick", "frames 60").Last()));
+            Assert.Empty(Errors(game));
+            Assert.Null(Pref(game, "states.ad"));
+            // Ads on: the next launch still waits for the promotion before the menu ...
+            Assert.Equal("LOADING", StateOf(Run(game, "frames 10").Last()));
+            // ... which a device with no-ads saved skips.
+            Assert.Equal("MENU", StateOf(Run(Saved("states.ad 1"), "frames 10").Last()));
+        }
+
+        // Store ---------------------------------------------------------------
+
+        [Fact]
+        public void Store_SelectingAnOwnedPen_MakesItCurrent_AndReturnsToMenu()
+        {
+            Game game = Saved("17 1", "StoreCurrent 8", "values.currency 5");
+            List<string> status = Run(game, ToMenu, "click Menu OnStoreClick", "frames 60", "click Store OnBuyClick", "frames 60");
+            Assert.Empty(Errors(game));
+            Assert.Equal(new[] { "LOADING", "MENU", "STORE", "MENU" }, game.States());
+            Assert.Equal("17", Pref(game, "currentItem"));
+            Assert.Equal(5, Coins(status.Last()));
+        }
+
+        [Fact]
+        public void Store_BuyingWithCoins_PaysTheCost_OwnsAndSelectsThePen_ForGood()
+        {
+            Game game = Saved("StoreCurrent 8", "values.currency 60");
+            List<string> status = Run(game, ToMenu, "click Menu OnStoreClick", "frames 60", "click Store OnBuyClick", "frames 60");
+            Assert.Empty(Errors(game));
+            Assert.Equal(10, Coins(status.Last()));
+            Assert.Equal("1", Pref(game, "17"));
+            Assert.Equal("17", Pref(game, "currentItem"));
+            // The payment was saved: the next launch's menu (which reloads the coins) shows 10.
+            Assert.Equal(10, Coins(Run(game, ToMenu).Last()));
+        }
+
+        [Fact]
+        public void Store_BuyingWithoutEnoughCoins_TakesNothing_AndKeepsThePenLocked()
+        {
+            Game game = Saved("StoreCurrent 9", "values.currency 60");
+            List<string> status = Run(game, ToMenu, "click Menu OnStoreClick", "frames 60", "click Store OnBuyClick", "frames 60", "click NewMarker OnReturnClick");
+            Assert.Equal(60, Coins(status.Last()));
+            Assert.Null(Pref(game, "18"));
+            Assert.Null(Pref(game, "currentItem"));
+            // No new-pen screen came up.
+            Assert.Single(Errors(game));
+            Assert.Equal("STORE", StateOf(status.Last()));
+        }
+
+        [Fact]
+        public void Store_NewPenScreen_ComesAfterABuy_AndLeadsBackToTheStore()
+        {
+            Game game = Saved("StoreCurrent 8", "values.currency 50");
+            Run(game, ToMenu, "click Menu OnStoreClick", "frames 60", "click Store OnBuyClick", "frames 60",
+                "click NewMarker OnReturnClick", "frames 60", "click Store OnReturnClick", "frames 30");
+            Assert.Empty(Errors(game));
+            Assert.Equal(new[] { "LOADING", "MENU", "STORE", "MENU" }, game.States());
+        }
+
+        [Fact]
+        public void Store_SocialPen_UnlocksThroughItsLink()
+        {
+            Game game = Saved("StoreCurrent 2");
+            List<string> status = Run(game, ToMenu, "click Menu OnStoreClick", "frames 60", "click Store OnBuyClick", "frames 60");
+            Assert.Empty(Errors(game));
+            Assert.Equal("1", Pref(game, "11"));
+            Assert.Equal("11", Pref(game, "currentItem"));
+            Assert.Equal(0, Coins(status.Last()));
+        }
+
+        [Fact]
+        public void Store_VideoPen_UnlocksAfterItsViews_CountedAcrossLaunches()
+        {
+            // Pen 15 needs two views.
+            Game game = Saved("StoreCurrent 6");
+            string[] view = { ToMenu, "click Menu OnStoreClick", "frames 60", "click Store OnBuyClick", "frames 60" };
+            Run(game, view);
+            Assert.Empty(Errors(game));
+            Assert.Equal("1", Pref(game, "15Cost"));
+            Assert.NotEqual("1", Pref(game, "15"));
+
+            Run(game, view);
+            Assert.Empty(Errors(game));
+            Assert.Equal("1", Pref(game, "15"));
+            Assert.Equal("15", Pref(game, "currentItem"));
+        }
+
+        [Fact]
+        public void Store_RandomPen_TurnsRandomSkinsOn()
+        {
+            Game game = Saved("StoreCurrent 0");
+            Run(game, ToMenu, "click Menu OnStoreClick", "frames 60", "click Store OnBuyClick", "frames 60");
+            Assert.Empty(Errors(game));
+            Assert.Equal(new[] { "LOADING", "MENU", "STORE", "MENU" }, game.States());
+            Assert.Equal("0", Pref(game, "currentItem"));
+            // The pen rebuilt for the menu took one of the owned skins (only the default one here).
+            Assert.Equal("0", Pref(game, "RandomMarker"));
+        }
+
+        // Gift ----------------------------------------------------------------
+
+        [Fact]
+        public void Gift_Collect_Pays40To100Coins_SavesThem_AndReturnsToMenu()
+        {
+            Game game = new Game();
+            List<string> status = Run(game, ToMenu, "click Gift GiftCollect", "frames 300", "click GiftScreen OnContinueClick", "frames 30");
+            Assert.Empty(Errors(game));
+            Assert.Equal(new[] { "LOADING", "MENU", "GIFT", "MENU" }, game.States());
+            int coins = Coins(status.Last());
+            Assert.Contains(coins, new[] { 40, 60, 80, 100 });
+            Assert.Equal(coins.ToString(), Pref(game, "values.currency"));
+        }
+
+        [Fact]
+        public void Gift_Timer_NextGiftOnlyAfter15Minutes()
+        {
+            Game game = new Game();
+            Run(game, ToMenu, "click Gift GiftCollect", "frames 300", "click GiftScreen OnContinueClick", "frames 30");
+            int opened = int.Parse(Pref(game, "GiftOpenTime"));
+            Assert.InRange(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - opened, 0, 60);
+
+            // Just opened: the next launch has no gift.
+            List<string> status = Run(game, ToMenu, "click Gift GiftCollect", "frames 30");
+            Assert.DoesNotContain("GIFT", game.States());
+            Assert.Equal(Pref(game, "values.currency"), Game.Field(status.Last(), "coins"));
+
+            // Opened 10 minutes ago: still none; over 15 minutes ago: ready.
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            Game early = Saved("GiftOpenTime " + (now - 600));
+            Run(early, ToMenu, "click Gift GiftCollect", "frames 30");
+            Assert.DoesNotContain("GIFT", early.States());
+            Game late = Saved("GiftOpenTime " + (now - 1000));
+            Run(late, ToMenu, "click Gift GiftCollect", "frames 30");
+            Assert.Contains("GIFT", late.States());
+        }
+
+        [Fact]
+        public void Gift_Bonus_VideoPaysASecondBatch_ThenLeavesByItself()
+        {
+            Game game = new Game();
+            List<string> status = Run(game, ToMenu, "click Gift GiftCollect", "frames 300", "click GiftScreen OnBonusClick", "frames 10", "frames 400");
+            Assert.Empty(Errors(game));
+            int first = Coins(status[2]), both = Coins(status[4]);
+            Assert.Contains(both - first, new[] { 40, 60, 80, 100 });
+            Assert.Equal(new[] { "LOADING", "MENU", "GIFT", "MENU" }, game.States());
+            Assert.Equal(both.ToString(), Pref(game, "values.currency"));
+        }
+
+        // Share ---------------------------------------------------------------
+
+        [Fact]
+        public void Share_LevelPicture_Gives20Coins_AndReturnsToLevels()
+        {
+            // Level 2 open: level 1's finished picture can be shared.
+            Game game = Saved("2 1");
+            List<string> status = Run(game, ToMenu, "click Menu OnLevelsClick", "frames 60", "click Level OnClick", "frames 60",
+                "click SpineScreen OnShareClick", "frames 180", "frames 300");
+            Assert.Empty(Errors(game));
+            Assert.Equal(new[] { "LOADING", "MENU", "LEVELS", "GIFT", "LEVELS" }, game.States());
+            Assert.Equal(20, Coins(status.Last()));
+            Assert.True(File.Exists(Path.Combine(game.home, ".telretor", "share.picture.png")));
+        }
+
+        // Ads -----------------------------------------------------------------
+
+        [Fact]
+        public void Ads_AroundPlay_NoAdEverLoads_YetEveryScreenComes()
+        {
+            // Three lost games: the third reaches the interstitial's frequency; with no ad loaded the
+            // game-over screen must come all the same.
+            Game game = new Game();
+            var commands = new List<string> { ToMenu, "click Menu OnStartClick", "frames 30", "down 540", "up" };
+            for (int i = 0; i < 3; i++)
+            {
+                commands.AddRange(new[] { "frames 900", "click GameOver OnRestartClick", "frames 5" });
+            }
+            List<string> status = Run(game, commands.ToArray());
+            Assert.Empty(Errors(game));
+            Assert.Equal(new[] { "LOADING", "MENU", "TUTORIAL", "GAME", "GAMEOVER", "GAME", "GAMEOVER", "GAME", "GAMEOVER", "GAME" }, game.States());
+            Assert.Equal("GAME", StateOf(status.Last()));
+        }
+
+        // Rewarded video ------------------------------------------------------
+
+        [Fact(Skip = "Fault: RewardClass.giveReward (002_Telretor/src/RewardClass.cs:75) keeps myAction after calling it, and Media.OpenFacebook/Twitter/Instagram/Youtube (001_Telretor/src/Telretor/Media.cs:89-111) show that same rewarded video, so each later social link pays the last video caller's reward again (here the gift bonus). Mend: clear myAction in giveReward and rewardFail before calling it.")]
+        public void RewardedVideo_PaysOnlyTheCallerThatAskedForIt()
+        {
+            Game game = new Game();
+            List<string> status = Run(game, ToMenu, "click Gift GiftCollect", "frames 300", "click GiftScreen OnBonusClick", "frames 400",
+                "click Menu OnSettingsClick", "frames 30", "click Settings OnFaceBookClick", "frames 400", "click Settings OnFaceBookClick", "frames 400");
+            int before = Coins(status[4]);
+            // The first click claims the link's 20; the second (claimed) link pays nothing.
+            Assert.Equal(before + 20, Coins(status.Last()));
+        }
+
+        [Fact]
+        public void RewardedVideo_ReachesItsCaller_OnceWithTheOutcome()
+        {
+            Isolated.Run(nameof(Probes.RewardedVideo), Isolated.Home());
+        }
+
+        // No-ads, paid ---------------------------------------------------------
+
+        [Fact]
+        public void NoAds_PaidPurchaseOrRestore_TurnsAdsOff_AndTheNextLaunchSkipsThePromotion()
+        {
+            string home = Isolated.Home();
+            Isolated.Run(nameof(Probes.NoAdsPaid), home);
+            Isolated.Run(nameof(Probes.NoAdsKept), home);
+            Isolated.Run(nameof(Probes.NoAdsRestored), Isolated.Home());
+        }
+
+        // Music and sounds ----------------------------------------------------
+
+        [Fact]
+        public void Music_CrossFadesToTheGameTheme()
+        {
+            Isolated.Run(nameof(Probes.MusicThemes), Isolated.Home());
+        }
+
+        [Fact]
+        public void Music_SwitchedOff_IsSilent_AlsoOnNextLaunch_UntilSwitchedOn()
+        {
+            string home = Isolated.Home();
+            Isolated.Run(nameof(Probes.MusicOff), home);
+            Isolated.Run(nameof(Probes.MusicOffKept), home);
+        }
+
+        [Fact(Skip = "Fault: MusicManager.ChangeTheme (002_Telretor/src/MusicManager.cs:129) returns while music is off without noting the wanted theme, so music switched on again during play (pause, settings) plays the menu theme. Mend: while off, set currentThemeInfo to the wanted theme (volume 0) before returning.")]
+        public void Music_SwitchedOnDuringPlay_PlaysTheGameTheme()
+        {
+            Isolated.Run(nameof(Probes.MusicOnInGame), Isolated.Home());
+        }
+
+        [Fact]
+        public void Sounds_PlayOnEvents_AndNoneWhileSoundIsOff()
+        {
+            Isolated.Run(nameof(Probes.Sounds), Isolated.Home());
+        }
+    }
+
+    /// <summary>
+    /// Runs a probe (a public static method of Probes) in a load context of its own: the game, the
+    /// engine stand-in and the plugins are loaded afresh, so their statics start clean and no other
+    /// test's game is touched. HOME points at the given folder, where PlayerPrefs live, so a second
+    /// run on the same folder is the next launch. Logged exceptions fail the run.
+    /// </summary>
+    static class Isolated
+    {
+        static readonly string[] Own = { "Stubs", "Telretor", "Telretor.Application", "Android", "Tests" };
+
+        sealed class Context : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name)
+            {
+                return Own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+            }
+        }
+
+        public static string Home()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "telretor-meta-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            return home;
+        }
+
+        public static void Run(string probe, string home)
+        {
+            string previous = Environment.GetEnvironmentVariable("HOME");
+            TextWriter error = Console.Error;
+            var log = new StringWriter();
+            Environment.SetEnvironmentVariable("HOME", home);
+            Console.SetError(log);
+            try
+            {
+                new Context().LoadFromAssemblyName(new AssemblyName("Tests")).GetType(typeof(Probes).FullName).GetMethod(probe).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+            finally
+            {
+                Console.SetError(error);
+                Environment.SetEnvironmentVariable("HOME", previous);
+            }
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
+    }
+
+    /// <summary>
+    /// Probes run inside Isolated: each starts the game as the example host does and plays its part
+    /// through the screens' own methods.
+    /// </summary>
+    public static class Probes
+    {
+        static void Launch()
+        {
+            // Java classes are looked up among all loaded assemblies; this context's plugins answer.
+            var classes = (Dictionary<string, Type>)typeof(AndroidJavaObject).GetField("classes", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+            foreach (Type type in typeof(com.google.littleDog.ReviewGuide).Assembly.GetTypes())
+            {
+                classes?.TryAdd(type.FullName, type);
+            }
+
+            UnityEngine.Random.InitState(1);
+            foreach (KeyValuePair<string, Object> prefab in Telretor.Application.Start.Prefabs())
+            {
+                Resources.Register(prefab.Key, prefab.Value);
+            }
+            Resources.SetFolder(Path.Combine(AppContext.BaseDirectory, "Resources"));
+            Telretor.Application.Start.Scene();
+            Frames(300);
+            Assert.Equal(State.MENU, StatesManager.currentState);
+        }
+
+        static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                PlayerLoop.Frame();
+            }
+        }
+
+        static T Live<T>() where T : Component
+        {
+            return Object.FindObjectsOfType<T>().First(c => c.gameObject.activeInHierarchy);
+        }
+
+        static void Play()
+        {
+            Live<Menu>().OnStartClick();
+            Frames(30);
+            Input.mousePosition = new Vector3(540, 960, 0);
+            Live<Telretor.Application.Control>().OnPointerDown();
+            Live<Telretor.Application.Control>().OnPointerUp();
+            Frames(60);
+            Assert.Equal(State.GAME, StatesManager.currentState);
+        }
+
+        static void OpenSettings()
+        {
+            Live<Menu>().OnSettingsClick();
+            Frames(30);
+        }
+
+        static IEnumerable<AudioSource> Sources() => Resources.FindObjectsOfTypeAll(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.isPlaying);
+
+        /// <summary>Looping sources heard: the music themes and the pen's drawing sound.</summary>
+        static List<AudioSource> Loud() => Sources().Where(s => s.loop && s.volume > 0).ToList();
+
+        /// <summary>Names of the one-shot sounds playing.</summary>
+        static List<string> Sounds() => Sources().Where(s => !s.loop).Select(s => s.clip.name).ToList();
+
+        // Rewarded video and no-ads -------------------------------------------
+
+        public static void RewardedVideo()
+        {
+            Launch();
+            var answers = new List<bool>();
+            ServicesManager.ShowIncentivized(answers.Add);
+            Frames(60);
+            Assert.Equal(new[] { true }, answers);
+
+            com.google.littleDog.ReviewGuide.rewarded = false;
+            var second = new List<bool>();
+            ServicesManager.ShowIncentivized(second.Add);
+            Frames(60);
+            Assert.Equal(new[] { false }, second);
+            Assert.Equal(new[] { true }, answers);
+        }
+
+        public static void NoAdsPaid()
+        {
+            Launch();
+            OpenSettings();
+            // The test's own purchase: the buyer paid.
+            com.telretor.purchases.Purchase.paid = true;
+            Live<Telretor.Application.Screens.Settings>().OnNoADClick();
+            Frames(30);
+            Assert.Equal(Telretor.Platform.Ad.State.DISABLE, Telretor.Platform.Ad.state);
+            Assert.Contains(com.telretor.purchases.Purchase.products, p => p.EndsWith(".noads"));
+        }
+
+        public static void NoAdsKept()
+        {
+            UnityEngine.Random.InitState(1);
+            foreach (KeyValuePair<string, Object> prefab in Telretor.Application.Start.Prefabs())
+            {
+                Resources.Register(prefab.Key, prefab.Value);
+            }
+            Resources.SetFolder(Path.Combine(AppContext.BaseDirectory, "Resources"));
+            Telretor.Application.Start.Scene();
+            Frames(10);
+            Assert.Equal(State.MENU, StatesManager.currentState);
+            Assert.Equal(Telretor.Platform.Ad.State.DISABLE, Telretor.Platform.Ad.state);
+        }
+
+        public static void NoAdsRestored()
+        {
+            Launch();
+            OpenSettings();
+            // Nothing to restore: ads stay on.
+            Live<Telretor.Application.Screens.Settings>().OnRstoreClick();
+            Frames(30);
+            Assert.Equal(Telretor.Platform.Ad.State.ENABLE, Telretor.Platform.Ad.state);
+            // The store restores the no-ads purchase.
+            com.telretor.purchases.Purchase.restored = "noads";
+            Live<Telretor.Application.Screens.Settings>().OnRstoreClick();
+            Frames(30);
+            Assert.Equal(Telretor.Platform.Ad.State.DISABLE, Telretor.Platform.Ad.state);
+            Assert.Equal(1, PlayerPrefs.GetInt("states.ad"));
+        }
+
+        // Music and sounds ----------------------------------------------------
+
+        public static void MusicThemes()
+        {
+            Launch();
+            // At the menu only the menu theme is heard.
+            AudioSource menu = Loud().Single();
+            Assert.Equal(SettingsManager.sound.menuTheme.volume, menu.volume);
+            SettingsManager.sound.gameTheme.volume = 0.7f;
+            SettingsManager.sound.markerTexture.volume = 0;
+
+            Play();
+            AudioSource game = Loud().Single();
+            Assert.NotSame(menu, game);
+            Assert.Equal(0.7f, game.volume, 3);
+            Assert.Equal(0f, menu.volume);
+        }
+
+        public static void MusicOff()
+        {
+            Launch();
+            OpenSettings();
+            Assert.True(Live<Telretor.Application.Screens.Settings>().music.value);
+            Live<Telretor.Application.Screens.Settings>().OnMusicToggleClick();
+            Frames(30);
+            Assert.Empty(Loud());
+            Assert.False(Live<Telretor.Application.Screens.Settings>().music.value);
+        }
+
+        public static void MusicOffKept()
+        {
+            Launch();
+            Assert.Empty(Loud());
+            OpenSettings();
+            Assert.False(Live<Telretor.Application.Screens.Settings>().music.value);
+            Live<Telretor.Application.Screens.Settings>().OnMusicToggleClick();
+            Frames(30);
+            Assert.Equal(SettingsManager.sound.menuTheme.volume, Loud().Single().volume);
+        }
+
+        public static void MusicOnInGame()
+        {
+            Launch();
+            OpenSettings();
+            Live<Telretor.Application.Screens.Settings>().OnMusicToggleClick();
+            Live<Telretor.Application.Screens.Settings>().OnReturnButton();
+            Frames(30);
+            SettingsManager.sound.gameTheme.volume = 0.7f;
+            SettingsManager.sound.markerTexture.volume = 0;
+            Play();
+            StatesManager.ChangeState(State.PAUSE);
+            Frames(30);
+            Live<Pause>().OnSettingsClick();
+            Frames(30);
+            Live<Telretor.Application.Screens.Settings>().OnMusicToggleClick();
+            Frames(30);
+            Assert.Equal(0.7f, Loud().Single().volume, 3);
+        }
+
+        public static void Sounds()
+        {
+            Launch();
+            // Each sound gets a clip of its own name, so the sources tell which one plays.
+            foreach (FieldInfo field in typeof(SoundSettings).GetFields().Where(f => f.FieldType == typeof(Telretor.Audio.Reference)))
+            {
+                ((Telretor.Audio.Reference)field.GetValue(SettingsManager.sound)).clip = AudioClip.Create(field.Name, 44100, 1, 44100, false);
+            }
+
+            // Store: the slot coming under the centre, then choosing it.
+            Live<Menu>().OnStoreClick();
+            Frames(40);
+            Assert.Contains("storeSelect", Sounds());
+            Live<Store>().OnBuyClick();
+            Assert.Contains("storeItemSelect", Sounds());
+            Frames(90);
+
+            // Switching sound off makes no sound; switching it on clicks.
+            OpenSettings();
+            Live<Telretor.Application.Screens.Settings>().OnSoundToggleClick();
+            Assert.Empty(Sounds());
+            Frames(90);
+            Live<Telretor.Application.Screens.Settings>().OnSoundToggleClick();
+            Assert.Equal(new[] { "switchOn" }, Sounds());
+            Frames(90);
+
+            // Off again: the store is silent, and so is the pen while it draws.
+            Live<Telretor.Application.Screens.Settings>().OnSoundToggleClick();
+            Live<Telretor.Application.Screens.Settings>().OnReturnButton();
+            Frames(30);
+            Live<Menu>().OnStoreClick();
+            Frames(40);
+            Assert.Empty(Sounds());
+            Live<Store>().OnBuyClick();
+            Frames(30);
+            int themes = Sources().Count(s => s.loop);
+            Play();
+            Assert.Equal(themes, Sources().Count(s => s.loop));
+        }
+    }
+}
