@@ -395,7 +395,7 @@ namespace Telretor.Tests
     /// </summary>
     public static class Probes
     {
-        static void Launch()
+        static void Launch(int frames = 300)
         {
             // Java classes are looked up among all loaded assemblies; this context's plugins answer.
             var classes = (Dictionary<string, Type>)typeof(AndroidJavaObject).GetField("classes", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
@@ -411,7 +411,7 @@ namespace Telretor.Tests
             }
             Resources.SetFolder(Path.Combine(AppContext.BaseDirectory, "Resources"));
             Telretor.Application.Start.Scene();
-            Frames(300);
+            Frames(frames);
             Assert.Equal(State.MENU, StatesManager.currentState);
         }
 
@@ -485,15 +485,8 @@ namespace Telretor.Tests
 
         public static void NoAdsKept()
         {
-            UnityEngine.Random.InitState(1);
-            foreach (KeyValuePair<string, Object> prefab in Telretor.Application.Start.Prefabs())
-            {
-                Resources.Register(prefab.Key, prefab.Value);
-            }
-            Resources.SetFolder(Path.Combine(AppContext.BaseDirectory, "Resources"));
-            Telretor.Application.Start.Scene();
-            Frames(10);
-            Assert.Equal(State.MENU, StatesManager.currentState);
+            // No promotion wait: the menu comes within a few frames.
+            Launch(10);
             Assert.Equal(Telretor.Platform.Ad.State.DISABLE, Telretor.Platform.Ad.state);
         }
 
@@ -596,20 +589,38 @@ namespace Telretor.Tests
             Frames(90);
             Live<Telretor.Application.Screens.Settings>().OnSoundToggleClick();
             Assert.Equal(new[] { "switchOn" }, Sounds());
+            Live<Telretor.Application.Screens.Settings>().OnReturnButton();
             Frames(90);
 
-            // Off again: the store is silent, and so is the pen while it draws.
+            // In play the game theme and the pen's drawing are heard; the lost pen cries out.
+            Play();
+            Assert.Equal(2, Loud().Count);
+            Until(State.LOSE);
+            Assert.Contains(Sounds(), name => name.EndsWith("Death"));
+
+            // Sound off: the pen draws and falls silently.
+            Until(State.GAMEOVER);
+            Frames(30);
+            Live<GameOver>().OnSettingsClick();
+            Frames(30);
             Live<Telretor.Application.Screens.Settings>().OnSoundToggleClick();
             Live<Telretor.Application.Screens.Settings>().OnReturnButton();
+            Frames(90);
+            Live<GameOver>().OnRestartClick();
             Frames(30);
-            Live<Menu>().OnStoreClick();
-            Frames(40);
+            Assert.Equal(State.GAME, StatesManager.currentState);
+            Assert.Single(Loud());
+            Until(State.LOSE);
             Assert.Empty(Sounds());
-            Live<Store>().OnBuyClick();
-            Frames(30);
-            int themes = Sources().Count(s => s.loop);
-            Play();
-            Assert.Equal(themes, Sources().Count(s => s.loop));
+        }
+
+        static void Until(State state)
+        {
+            for (int i = 0; i < 1200 && StatesManager.currentState != state; i++)
+            {
+                PlayerLoop.Frame();
+            }
+            Assert.Equal(state, StatesManager.currentState);
         }
     }
 }
