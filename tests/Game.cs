@@ -37,8 +37,8 @@ namespace Telretor.Tests
             return this;
         }
 
-        /// <summary>A field of the last status line, e.g. Last("state").</summary>
-        public string Last(string field) => Field(this.lines.Last(), field);
+        /// <summary>A field of the last status line (error lines passed over), e.g. Last("state").</summary>
+        public string Last(string field) => Field(this.lines.Last(line => line.StartsWith("state=")), field);
 
         public static string Field(string line, string field) =>
             line.Split(' ').Select(part => part.Split('=')).First(pair => pair[0] == field)[1];

@@ -72,7 +72,10 @@ public class RewardClass : MonoBehaviour
     {
         if (myAction != null)
         {
-            myAction(true);
+            // Each answer reaches its own caller once; a later video must not pay it again.
+            Action<bool> action = myAction;
+            myAction = null;
+            action(true);
         }
     }
 
@@ -100,7 +103,10 @@ public class RewardClass : MonoBehaviour
     {
         if (myAction != null)
         {
-            myAction(false);
+            // Each answer reaches its own caller once; a later video must not pay it again.
+            Action<bool> action = myAction;
+            myAction = null;
+            action(false);
         }
     }
 
