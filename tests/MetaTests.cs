@@ -395,13 +395,6 @@ namespace Telretor.Tests
     {
         static void Launch(int frames = 300)
         {
-            // Java classes are looked up among all loaded assemblies; this context's plugins answer.
-            var classes = (Dictionary<string, Type>)typeof(AndroidJavaObject).GetField("classes", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
-            foreach (Type type in typeof(com.google.littleDog.ReviewGuide).Assembly.GetTypes())
-            {
-                classes?.TryAdd(type.FullName, type);
-            }
-
             UnityEngine.Random.InitState(1);
             foreach (KeyValuePair<string, Object> prefab in Telretor.Application.Start.Prefabs())
             {

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
@@ -53,7 +54,7 @@ namespace UnityEngine
 						{
 							try
 							{
-								Assembly.LoadFrom(file);
+								AssemblyLoadContext.GetLoadContext(typeof(AndroidJavaObject).Assembly).LoadFromAssemblyPath(file);
 							}
 							catch (Exception)
 							{
@@ -78,7 +79,7 @@ namespace UnityEngine
 
 		private static Type Search(string className)
 		{
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			foreach (Assembly assembly in AssemblyLoadContext.GetLoadContext(typeof(AndroidJavaObject).Assembly).Assemblies)
 			{
 				Type type = assembly.GetType(className, false);
 

@@ -64,9 +64,9 @@ namespace Telretor.Application.Managers
                 level.stars = PlayerPrefs.GetInt("Stars" + level.index, 0);
             }
 
-            // currentLevel is 1-based; every lookup uses currentLevel - 1, so 0 here makes those
-            // lookups fail.
-            currentLevel = lastAvailable;
+            // currentLevel is 1-based; every lookup uses currentLevel - 1, so it is kept within
+            // the levels, as Menu.OnStartClick keeps it.
+            currentLevel = Mathf.Clamp(lastAvailable, 1, structure.levels.Count);
         }
 
         private static void OnReset()
