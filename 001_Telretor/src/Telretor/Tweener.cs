@@ -107,6 +107,25 @@ namespace Telretor
             return tween.SetTarget(node);
         }
 
+        /// <summary>
+        /// A step that hands each update its share of the way, so steps running side by side add
+        /// up.
+        /// </summary>
+        internal static Tween By(Node node, double time, Action<float> share)
+        {
+            float done = 0f;
+
+            return Own(node, DOTween.To(() =>
+            {
+                done = 0f;
+                return 0f;
+            }, value =>
+            {
+                share(value - done);
+                done = value;
+            }, 1f, (float)time));
+        }
+
         // Shortcuts -----------------------------------------------------------
 
         public static Tween Delay(Node node, double time)

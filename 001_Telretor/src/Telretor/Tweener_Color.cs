@@ -26,11 +26,7 @@ namespace Telretor
                 return 0f;
             }, value =>
             {
-                UnityEngine.Color current = new UnityEngine.Color(
-                    from.r + (color.r - from.r) * value,
-                    from.g + (color.g - from.g) * value,
-                    from.b + (color.b - from.b) * value,
-                    from.a + (color.a - from.a) * value);
+                UnityEngine.Color current = UnityEngine.Color.Lerp(from, color, value);
 
                 node.SetColor(current);
 

@@ -31,17 +31,8 @@ namespace Telretor
         public static Tween MoveBy(this Node node, double time, double x, double y = 0, double z = 0)
         {
             Vector3 by = new Vector3((float)x, (float)y, (float)z);
-            float done = 0f;
 
-            return Tweener.Own(node, DOTween.To(() =>
-            {
-                done = 0f;
-                return 0f;
-            }, value =>
-            {
-                node.transform.localPosition += by * (value - done);
-                done = value;
-            }, 1f, (float)time));
+            return Tweener.By(node, time, share => node.transform.localPosition += by * share);
         }
     }
 }

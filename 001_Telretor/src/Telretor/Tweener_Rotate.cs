@@ -16,18 +16,12 @@ namespace Telretor
         public static Tween RotateBy(this Node node, double time, double x, double y, double z = 0)
         {
             Vector3 by = new Vector3((float)x, (float)y, (float)z);
-            float done = 0f;
 
-            return Tweener.Own(node, DOTween.To(() =>
+            return Tweener.By(node, time, share =>
             {
-                done = 0f;
-                return 0f;
-            }, value =>
-            {
-                Vector3 step = by * (value - done);
+                Vector3 step = by * share;
                 node.transform.Rotate(step.x, step.y, step.z);
-                done = value;
-            }, 1f, (float)time));
+            });
         }
     }
 }
