@@ -81,14 +81,15 @@ namespace Telretor.Tests
                 return this;
             }
 
-            public Script Steer(string values)
+            /// <summary>Each value moved by offset pixels, to run beside the track.</summary>
+            public Script Steer(string values, int offset = 0)
             {
                 foreach (string value in values.Split(' '))
                 {
                     string[] parts = value.Split('*');
                     for (int i = parts.Length > 1 ? int.Parse(parts[1]) : 1; i > 0; i--)
                     {
-                        this.Do("move " + parts[0], "frames 5");
+                        this.Do("move " + (int.Parse(parts[0]) + offset), "frames 5");
                     }
                 }
                 return this;
@@ -341,6 +342,18 @@ namespace Telretor.Tests
             Assert.Equal("MENU", Field(game, script, "menu", "state"));
             Assert.Equal("GAME", game.Last("state"));
             Assert.StartsWith("10/", game.Last("level"));
+        }
+
+        [Fact]
+        public void NextLevel_PlayedBesideItsLine_IsLostWithoutAnException()
+        {
+            Script script = Script.Started().Steer(LevelSteering[0]).Do("frames 100", "up", "click Complete OnContinueClick", "frames 60");
+            // Level 2 steered 35 pixels left of its track: the pen touches none of its lines.
+            script.Do("click Finish OnNextLevelClick", "frames 30", "down 540").Steer(LevelSteering[1], -35).Do("frames 300");
+            Game game = Play(script);
+
+            Assert.Equal(new[] { "GAME", "LOSE", "GAMEOVER" }, game.States().Skip(game.States().LastIndexOf("FINISH") + 1));
+            Assert.Equal("2/2", game.Last("level"));
         }
 
         // Level rules (in process) --------------------------------------------

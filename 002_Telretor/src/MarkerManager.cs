@@ -412,10 +412,10 @@ public class MarkerManager : MonoBehaviour
                 }
             }
         }
-        if (previousDashLineWeWasInside != null)
+        if (previousDashLineWeWasInside != null && previousDashLineWeWasInside.poolIndex + 1 < Managers.PoolsManager.GetPool<Line>().GetElements().Count)
         {
-            // Reads the pool element after the last line touched; once the anchors pass its end Z,
-            // the streak count drops to 0.
+            // Reads the pool element after the last line touched, when there is one; once the
+            // anchors pass its end Z, the streak count drops to 0.
             float lastLinePositionZ = ((Line)Managers.PoolsManager.GetPool<Line>().Element(previousDashLineWeWasInside.poolIndex + 1)).lastPointPositionZ;
             if (joints.transform.position.z > lastLinePositionZ)
             {
@@ -588,6 +588,7 @@ public class MarkerManager : MonoBehaviour
     {
         perfectModeDashLinesCollected = 0;
         inDashLine = false;
+        currentDashLineWeInside = previousDashLineWeWasInside = null;
         if (marker != null)
         {
             Destroy(marker.gameObject);
