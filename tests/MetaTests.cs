@@ -98,6 +98,12 @@ namespace Telretor.Tests
         }
 
         [Fact]
+        public void Settings_FirstOpening_ShowsOnlyTheButtonsItCreates()
+        {
+            Isolated.Run(nameof(Probes.SettingsButtons), Isolated.Home());
+        }
+
+        [Fact]
         public void Settings_NoAds_UnpaidPurchase_LeavesAdsOn()
         {
             Game game = new Game();
@@ -443,6 +449,17 @@ namespace Telretor.Tests
 
         /// <summary>Names of the one-shot sounds playing.</summary>
         static List<string> Sounds() => Sources().Where(s => !s.loop).Select(s => s.clip.name).ToList();
+
+        public static void SettingsButtons()
+        {
+            Launch();
+            OpenSettings();
+            var settings = Live<Telretor.Application.Screens.Settings>();
+            Assert.False(settings.noAdd.gameObject.activeSelf);
+            Assert.False(settings.restore.gameObject.activeSelf);
+            Assert.Equal(Permissions.IsPrivacySettingsAvailable(), settings.GDPR.gameObject.activeSelf);
+            Assert.True(settings.leader.gameObject.activeSelf);
+        }
 
         // Rewarded video and no-ads -------------------------------------------
 

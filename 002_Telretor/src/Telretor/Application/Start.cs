@@ -226,6 +226,7 @@ namespace Telretor.Application
             options.vibration = NewToggle(options.vibroT.transform);
             options.music = NewToggle(options.musicT.transform);
             options.sound = NewToggle(options.soundT.transform);
+            Hidden(options.GDPR, options.noAdd, options.restore);
 
             Store store = NewScreen<Store>(root);
             Fill(store, "bGAnimate scrollRect content playText videoCount instagramButton twitterButton facebookButton youtubeButton costButton videoButton playButton video coinsText");
