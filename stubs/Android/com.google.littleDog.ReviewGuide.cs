@@ -12,12 +12,8 @@ namespace com.google.littleDog
 		/// </summary>
 		public static bool rewarded = true;
 
-		public static int shows;
-
 		public static void postShowReviewGuide(long id, int type)
 		{
-			shows++;
-
 			string answer = rewarded ? "giveReward" : "rewardFail";
 
 			PlayerLoop.Post(() =>

@@ -4,11 +4,8 @@ namespace com.telbetor.promotion.Unity3d
 {
 	public class Unity3dHelper
 	{
-		public static int promotions;
-
 		public static void showPromotion()
 		{
-			promotions++;
 		}
 	}
 }

@@ -53,16 +53,6 @@ namespace DG.Tweening
             return Add(new ValueTween<float>(getter, setter, endValue, duration, ValueLerp.Lerp));
         }
 
-        public static Tween To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return Add(new ValueTween<Vector3>(getter, setter, endValue, duration, ValueLerp.Lerp));
-        }
-
-        public static Tween To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
-        {
-            return Add(new ValueTween<Color>(getter, setter, endValue, duration, ValueLerp.Lerp));
-        }
-
         /// <summary>
         /// Kills every tween whose id or target is targetOrId, sequences and tweens nested in
         /// sequences included. With complete, each first jumps to its end (callbacks run).
@@ -508,23 +498,13 @@ namespace DG.Tweening
 namespace DG.Tweening.Plugins.Options
 {
     /// <summary>
-    /// How each value type the tweens carry is interpolated (unclamped fraction).
+    /// How the float values the tweens carry are interpolated (unclamped fraction).
     /// </summary>
     public static class ValueLerp
     {
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * t;
-        }
-
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            return new Vector3(Lerp(a.x, b.x, t), Lerp(a.y, b.y, t), Lerp(a.z, b.z, t));
-        }
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            return new Color(Lerp(a.r, b.r, t), Lerp(a.g, b.g, t), Lerp(a.b, b.b, t), Lerp(a.a, b.a, t));
         }
     }
 }

@@ -39,15 +39,6 @@ namespace Firebase.RemoteConfig
                 return double.TryParse(this.StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0;
             }
         }
-
-        public bool BooleanValue
-        {
-            get
-            {
-                bool value;
-                return bool.TryParse(this.StringValue, out value) ? value : this.StringValue == "1";
-            }
-        }
     }
 
     public static class FirebaseRemoteConfig

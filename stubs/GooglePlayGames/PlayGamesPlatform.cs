@@ -1,7 +1,7 @@
 // Stands in for Google Play Games (GooglePlayGames.PlayGamesPlatform). A plain stand-in: Activate
 // makes it Social.Active; sign-in succeeds as a local player; reported scores and achievement
-// progress are kept (the best of each) and answered true; the leaderboard and achievement UI calls
-// are counted. Answers arrive on the next frame.
+// progress are kept (the best of each) and answered true; the leaderboard UI calls are counted.
+// Answers arrive on the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,7 +30,6 @@ namespace GooglePlayGames
         public readonly Dictionary<string, long> scores = new Dictionary<string, long>();
         public readonly Dictionary<string, double> progress = new Dictionary<string, double>();
         public int leaderboardUIRequests;
-        public int achievementsUIRequests;
 
         private readonly LocalPlayer player = new LocalPlayer();
 
@@ -77,7 +76,6 @@ namespace GooglePlayGames
 
         public void ShowAchievementsUI()
         {
-            this.achievementsUIRequests++;
         }
 
         private static void Answer(Action<bool> callback)

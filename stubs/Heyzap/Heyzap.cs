@@ -1,6 +1,6 @@
 // Stands in for the Heyzap ads SDK (namespace Heyzap). A plain stand-in: every call is recorded
-// in HeyzapAds.calls, display listeners are kept (Listener) and never called by the stand-in;
-// no ad is ever loaded, so nothing is ever available.
+// in HeyzapAds.calls, the interstitial's display listener is kept (Listener) and never called by
+// the stand-in; no ad is ever loaded, so nothing is ever available.
 using System.Collections.Generic;
 
 namespace Heyzap
@@ -36,11 +36,8 @@ namespace Heyzap
 
     public static class HZBannerAd
     {
-        public static AdDisplayListener Listener { get; private set; }
-
         public static void SetDisplayListener(AdDisplayListener listener)
         {
-            Listener = listener;
         }
 
         public static void ShowWithOptions(HZBannerShowOptions options)
@@ -81,11 +78,8 @@ namespace Heyzap
 
     public static class HZIncentivizedAd
     {
-        public static AdDisplayListener Listener { get; private set; }
-
         public static void SetDisplayListener(AdDisplayListener listener)
         {
-            Listener = listener;
         }
 
         public static void Show()

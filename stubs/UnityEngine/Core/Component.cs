@@ -24,7 +24,6 @@ namespace UnityEngine
 		public string tag
 		{
 			get { return this.owner.tag; }
-			set { this.owner.tag = value; }
 		}
 
 		public bool CompareTag(string tag)
@@ -35,31 +34,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return this.owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return this.owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return this.owner.GetComponents<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			return this.owner.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return this.owner.GetComponentInChildren<T>();
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			this.owner.SendMessage(methodName, value);
 		}
 	}
 
@@ -81,11 +55,6 @@ namespace UnityEngine
 					Engine.Refresh(this);
 				}
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return this.enabledValue && this.owner.activeInHierarchy; }
 		}
 	}
 

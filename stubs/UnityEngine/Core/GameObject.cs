@@ -154,24 +154,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> found = new List<T>();
-			this.Collect(found, true, false);
-			return found.ToArray();
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> found = new List<T>();
 			this.Collect(found, includeInactive, true);
 			return found.ToArray();
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			T[] found = this.GetComponentsInChildren<T>(false);
-			return found.Length > 0 ? found[0] : default(T);
 		}
 
 		private void Collect<T>(List<T> found, bool includeInactive, bool children)

@@ -40,7 +40,7 @@ namespace UnityEngine
 			}
 		}
 
-		public HideFlags hideFlags { get; set; }
+		public HideFlags hideFlags { set { } }
 
 		internal static bool Alive(Object obj)
 		{

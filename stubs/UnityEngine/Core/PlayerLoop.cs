@@ -16,7 +16,6 @@ namespace UnityEngine
 		{
 			Time.frameCount++;
 			Time.timeD += (double) Time.FrameLength * Time.timeScale;
-			Time.unscaledTimeD += Time.FrameLength;
 
 			Action[] actions;
 

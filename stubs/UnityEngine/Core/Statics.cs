@@ -5,13 +5,13 @@ using System;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Frames last 1/60 s; scaled time (deltaTime, time, WaitForSeconds, FixedUpdate) stops while timeScale is 0.
-	/// Inside FixedUpdate deltaTime and time are the fixed step's.
+	/// Frames last 1/60 s; scaled time (deltaTime, WaitForSeconds, FixedUpdate) stops while timeScale is 0.
+	/// Inside FixedUpdate deltaTime is the fixed step's.
 	/// </summary>
 	public static class Time
 	{
 		internal const float FrameLength = 1f / 60f;
-		internal static double timeD, unscaledTimeD, fixedTimeD;
+		internal static double timeD, fixedTimeD;
 		internal static bool inFixedStep;
 
 		public static float timeScale { get; set; } = 1f;
@@ -25,24 +25,9 @@ namespace UnityEngine
 			get { return inFixedStep ? fixedDeltaTime : FrameLength * timeScale; }
 		}
 
-		public static float unscaledDeltaTime
-		{
-			get { return FrameLength; }
-		}
-
-		public static float time
-		{
-			get { return (float) (inFixedStep ? fixedTimeD : timeD); }
-		}
-
-		public static float unscaledTime
-		{
-			get { return (float) unscaledTimeD; }
-		}
-
 		internal static void Reset()
 		{
-			timeD = unscaledTimeD = fixedTimeD = 0;
+			timeD = fixedTimeD = 0;
 			inFixedStep = false;
 			frameCount = 0;
 			timeScale = 1f;
@@ -61,13 +46,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A 1080 x 1920 portrait screen unless the host sets another size.
+	/// A 1080 x 1920 portrait screen.
 	/// </summary>
 	public static class Screen
 	{
-		public static int width { get; set; } = 1080;
+		public static int width { get; } = 1080;
 
-		public static int height { get; set; } = 1920;
+		public static int height { get; } = 1920;
 	}
 
 	public interface ILogger
@@ -86,16 +71,6 @@ namespace UnityEngine
 		}
 
 		public static ILogger logger { get; } = new Logger();
-
-		public static void Log(object message)
-		{
-			Write("", message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			Write("Warning: ", message);
-		}
 
 		public static void LogError(object message)
 		{

@@ -29,12 +29,6 @@ namespace UnityEngine
 			set { this.localPositionValue = value; }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return this.localRotationValue; }
-			set { this.localRotationValue = value; }
-		}
-
 		public Vector3 localScale
 		{
 			get { return this.localScaleValue; }
@@ -61,7 +55,6 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles
 		{
-			get { return this.rotation.eulerAngles; }
 			set { this.rotation = Quaternion.Euler(value); }
 		}
 
@@ -174,11 +167,6 @@ namespace UnityEngine
 			}
 
 			Engine.Refresh(this.owner);
-		}
-
-		public int GetSiblingIndex()
-		{
-			return this.parentRef == null ? 0 : this.parentRef.children.IndexOf(this);
 		}
 
 		public void SetSiblingIndex(int index)

@@ -55,9 +55,6 @@ namespace UnityEngine
 		}
 
 		public Collider collider { get; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public class Rigidbody : Component

@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		// Arrays are copied in and out, as the engine does.
 		public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); } }
-		public Color[] colors { get { return (Color[])m_colors.Clone(); } set { m_colors = (Color[])(value ?? new Color[0]).Clone(); } }
+		public Color[] colors { set { m_colors = (Color[])(value ?? new Color[0]).Clone(); } }
 
 		/// <summary>The box around the vertices, in the mesh's own space.</summary>
 		public Bounds bounds

@@ -22,7 +22,6 @@ namespace UnityEngine
 
 		public Material sharedMaterial
 		{
-			get { return m_material; }
 			set { m_material = value; ownMaterial = false; }
 		}
 
@@ -139,8 +138,6 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 	}
 }

@@ -129,7 +129,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 
 		private Sprite()
@@ -139,7 +138,7 @@ namespace UnityEngine
 		/// <summary>A sprite showing the rect (in pixels) of texture.</summary>
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite { rect = rect };
 		}
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine.UI
 		/// <summary>Clamped to 0..1.</summary>
 		public float fillAmount
 		{
-			get { return m_fillAmount; }
 			set { m_fillAmount = Mathf.Clamp01(value); }
 		}
 
@@ -40,7 +39,6 @@ namespace UnityEngine.UI
 
 	public class RawImage : Graphic
 	{
-		public Texture texture;
 		public Rect uvRect = new Rect(0, 0, 1, 1);
 	}
 

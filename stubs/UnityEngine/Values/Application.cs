@@ -6,11 +6,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		Android = 11,
-	}
-
 	public static class Application
 	{
 		/// <summary>$HOME/.telretor, created on use.</summary>
@@ -26,11 +21,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static string identifier { get; set; } = "com.telretor.game";
+		public static string identifier { get; } = "com.telretor.game";
 
 		public static int targetFrameRate { get; set; } = -1;
-
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 	}
 
 	/// <summary>
@@ -85,7 +78,6 @@ namespace UnityEngine
 		// Setters -------------------------------------------------------------
 
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 
 		// Control -------------------------------------------------------------
 

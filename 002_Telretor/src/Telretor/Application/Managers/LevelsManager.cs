@@ -65,7 +65,7 @@ namespace Telretor.Application.Managers
             }
 
             // currentLevel is 1-based; every lookup uses currentLevel - 1, so it is kept within
-            // the levels, as Menu.OnStartClick keeps it.
+            // 1..the level count.
             currentLevel = Mathf.Clamp(lastAvailable, 1, structure.levels.Count);
         }
 
