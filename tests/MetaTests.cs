@@ -339,6 +339,12 @@ namespace Telretor.Tests
         {
             Isolated.Run(nameof(Probes.SoundEvents), Isolated.Home());
         }
+
+        [Fact]
+        public void PerfectMode_LeftThroughPauseForTheMenu_Ends_AndTheMusicFadesToTheMenu()
+        {
+            Isolated.Run(nameof(Probes.PerfectModeToMenu), Isolated.Home());
+        }
     }
 
     /// <summary>
@@ -581,10 +587,14 @@ namespace Telretor.Tests
             Live<Telretor.Application.Screens.Settings>().OnReturnButton();
             Frames(90);
 
-            // In play the game theme and the pen's drawing are heard; the lost pen cries out.
+            // In play the game theme and the pen's drawing are heard, a streak of dash lines pulses
+            // the lines ahead and cycles the pen's colour, and the lost pen cries out.
             Play();
             Assert.Equal(2, Loud().Count);
+            Color cap = MarkerManager.Instance.marker.capRenderer.GetColor();
             Until(State.LOSE);
+            Assert.Contains("levelItemSpawn", Sounds());
+            Assert.NotEqual(cap, MarkerManager.Instance.marker.capRenderer.GetColor());
             Assert.Contains(Sounds(), name => name.EndsWith("Death"));
 
             // Sound off: the pen draws and falls silently.
@@ -599,8 +609,34 @@ namespace Telretor.Tests
             Frames(60);
             Assert.Equal(State.GAME, StatesManager.currentState);
             Assert.Single(Loud());
+            // Pulses near the pen play at a low pitch, so some of the first run's still ring.
+            List<AudioSource> ringing = Sources().ToList();
             Until(State.LOSE);
-            Assert.Empty(Sounds());
+            Assert.DoesNotContain(Sources().Except(ringing), s => !s.loop);
+        }
+
+        public static void PerfectModeToMenu()
+        {
+            Launch();
+            for (int run = 0; run < 2; run++)
+            {
+                // Straight on, the pen runs a streak of dash lines: its colour cycles.
+                Play();
+                Node cap = MarkerManager.Instance.marker.capRenderer;
+                Color start = cap.GetColor();
+                for (int i = 0; i < 600 && cap.GetColor().Equals(start); i++)
+                {
+                    PlayerLoop.Frame();
+                }
+                Assert.NotEqual(start, cap.GetColor());
+
+                StatesManager.ChangeState(State.PAUSE);
+                Frames(30);
+                Live<Pause>().OnMenuClick();
+                Frames(90);
+                Assert.Equal(State.MENU, StatesManager.currentState);
+                Assert.False((bool)typeof(MusicManager).GetField("isThemeChanging", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+            }
         }
 
         static void Until(State state)

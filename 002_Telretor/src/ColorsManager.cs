@@ -28,6 +28,9 @@ public static class ColorsManager
             // Add throws if two items share an index.
             values.inkByBallID.Add(ItemsManager.allItems[i].index, value);
         }
+
+        EventsManager.PlayerStartedPerfectMode += OnPlayerStartedPerfectMode;
+        EventsManager.PlayerBrokePerfectMode += OnPlayerBrokePerfectMode;
     }
 
     private static void OnPlayerStartedPerfectMode()
@@ -46,8 +49,8 @@ public static class ColorsManager
     }
 
     /// <summary>
-    /// Picks a new random colour every second and reschedules itself under the "timer" id, looping
-    /// until that id is killed.
+    /// Picks a new random colour every second and reschedules itself under the "perfect-mode-colour"
+    /// id, looping until that id is killed.
     /// </summary>
     private static void SmoothLerpToColor()
     {
@@ -68,7 +71,7 @@ public static class ColorsManager
 
         DOTween.Sequence().AppendInterval(duration).AppendCallback(() => {
             SmoothLerpToColor();
-        }).SetId("timer");
+        }).SetId("perfect-mode-colour");
     }
 
     private static void OnPlayerBrokePerfectMode()
@@ -77,8 +80,8 @@ public static class ColorsManager
         inPerfectMode = false;
 
         int duration = 1;
-        // Killing "timer" stops the self-rescheduling loop started by SmoothLerpToColor.
-        DOTween.Kill("timer");
+        // Killing "perfect-mode-colour" stops the self-rescheduling loop started by SmoothLerpToColor.
+        DOTween.Kill("perfect-mode-colour");
         currentColor = GetInkColor(MarkerManager.Instance.randomMarker);
 
         Node fill = MarkerManager.Instance.marker.fillRenderer;

@@ -73,6 +73,8 @@ public class MarkerManager : MonoBehaviour
         Telretor.Application.EventsManager.DropCollected     += OnDropCollected;
         Telretor.Application.EventsManager.StateChanged      += OnStateChanged;
         Telretor.Application.EventsManager.ReviveSuccess     += OnReviveSuccess;
+        Telretor.Application.EventsManager.PlayerStartedPerfectMode += OnPlayerStartedPerfectMode;
+        Telretor.Application.EventsManager.PlayerBrokePerfectMode   += OnPlayerBrokePerfectMode;
         audioTexture                            = Managers.PoolsManager.CreateElement<Telretor.Audio.Node>();
         audioTexture.source.playOnAwake         = false;
         audioTexture.source.loop                = true;
@@ -586,6 +588,8 @@ public class MarkerManager : MonoBehaviour
     }
     public void DestroyMarker()
     {
+        // The streak ends with its pen, also when a paused run is left for the menu or restarted.
+        EventsManager.OnPlayerBrokePerfectMode();
         perfectModeDashLinesCollected = 0;
         inDashLine = false;
         currentDashLineWeInside = previousDashLineWeWasInside = null;
