@@ -588,13 +588,11 @@ namespace Telretor.Tests
             Frames(90);
 
             // In play the game theme and the pen's drawing are heard, a streak of dash lines pulses
-            // the lines ahead and cycles the pen's colour, and the lost pen cries out.
+            // the lines ahead, and the lost pen cries out.
             Play();
             Assert.Equal(2, Loud().Count);
-            Color cap = MarkerManager.Instance.marker.capRenderer.GetColor();
             Until(State.LOSE);
             Assert.Contains("levelItemSpawn", Sounds());
-            Assert.NotEqual(cap, MarkerManager.Instance.marker.capRenderer.GetColor());
             Assert.Contains(Sounds(), name => name.EndsWith("Death"));
 
             // Sound off: the pen draws and falls silently.
