@@ -307,9 +307,8 @@ namespace Telretor.Application.Entities
         {
             if (lastSideLeft)
             {
-				// Both branches add the pick to rightItems. Only the z cursor and the side change
-				// between them.
-				SpawnRandomItem(ref rightItems, ref currentZLeft, lastSideLeft);
+				// Each side keeps its own recent picks, its own z cursor and its own x side.
+				SpawnRandomItem(ref leftItems, ref currentZLeft, lastSideLeft);
             }
             else
             {
