@@ -325,6 +325,12 @@ namespace Telretor.Tests
             Assert.True(aliveInCallback);
             Assert.False(screen.states.create);
             Assert.False(screen.gameObject.activeSelf);
+
+            // Shown again after that hide left it locked: it stays locked until the show ends.
+            screen.Show();
+            Assert.True(screen.locked);
+            PlayerLoop.Frames(35);
+            Assert.False(screen.locked);
         }
 
         [Fact]

@@ -87,7 +87,7 @@ namespace Telretor.Screens
             {
                 LockContent();
             }
-            else
+            else if (shouldLockContentOnStartShowing == false)
             {
                 UnlockContent();
             }
