@@ -27,11 +27,13 @@ public class RewardClass : MonoBehaviour
     /// </summary>
     public static void showRewardVideo()
     {
-        AndroidJavaClass mToastClass = new AndroidJavaClass("com.google.littleDog.ReviewGuide");
-        object[] toastParams = new object[2];
-        toastParams[0] = 200L;
-        toastParams[1] = 1;
-        mToastClass.CallStatic("postShowReviewGuide", toastParams);
+        using (AndroidJavaClass mToastClass = new AndroidJavaClass("com.google.littleDog.ReviewGuide"))
+        {
+            object[] toastParams = new object[2];
+            toastParams[0] = 200L;
+            toastParams[1] = 1;
+            mToastClass.CallStatic("postShowReviewGuide", toastParams);
+        }
     }
 
     public void Start()
@@ -89,11 +91,13 @@ public class RewardClass : MonoBehaviour
         Debug.LogError("我们自己的类被调用了");
         myAction2 = action;
 
-        AndroidJavaClass mToastClass = new AndroidJavaClass("com.google.littleDog.ReviewGuide");
-        object[] toastParams = new object[2];
-        toastParams[0] = 200L;
-        toastParams[1] = 1;
-        mToastClass.CallStatic("postShowReviewGuide", toastParams);
+        using (AndroidJavaClass mToastClass = new AndroidJavaClass("com.google.littleDog.ReviewGuide"))
+        {
+            object[] toastParams = new object[2];
+            toastParams[0] = 200L;
+            toastParams[1] = 1;
+            mToastClass.CallStatic("postShowReviewGuide", toastParams);
+        }
     }
 
     /// <summary>

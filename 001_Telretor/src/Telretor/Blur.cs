@@ -24,6 +24,11 @@ namespace Telretor
 				this.material = new Material(Shader.Find("Telretor/PostProcessing/Blur"));
 			}
 
+			protected void OnDestroy()
+			{
+				Destroy(this.material);
+			}
+
 			protected void OnRenderImage(RenderTexture source, RenderTexture destination)
 			{
 				// A zero radius copies the frame straight through, skipping the material.

@@ -22,6 +22,11 @@ namespace Telretor
 				this.material = new Material(Shader.Find("Telretor/PostProcessing/Grayscale"));
 			}
 
+			protected void OnDestroy()
+			{
+				Destroy(this.material);
+			}
+
 			protected void OnRenderImage(RenderTexture source, RenderTexture destination)
 			{
 				// Zero intensity copies the frame directly, skipping the shader pass.

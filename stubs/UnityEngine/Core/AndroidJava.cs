@@ -17,7 +17,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		private static readonly Dictionary<string, Type> classes = new Dictionary<string, Type>();
 
@@ -90,6 +90,13 @@ namespace UnityEngine
 			}
 
 			return null;
+		}
+
+		/// <summary>
+		/// Nothing to release: no Java reference is held.
+		/// </summary>
+		public void Dispose()
+		{
 		}
 
 		public void Call(string methodName, params object[] args)
