@@ -29,6 +29,12 @@ public class ReviveTimer : MonoBehaviour
         EventsManager.HideLoading += OnHideLoading;
     }
 
+    void OnDestroy()
+    {
+        EventsManager.ShowLoading -= OnShowLoading;
+        EventsManager.HideLoading -= OnHideLoading;
+    }
+
     public void StartTimer()
     {
         waitingTimer = 0;

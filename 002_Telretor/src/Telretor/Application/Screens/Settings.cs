@@ -41,7 +41,9 @@ namespace Telretor.Application.Screens
 
         public override void Unsubscribe()
         {
-
+            EventsManager.Settings -= Show;
+            EventsManager.CurrencyChange -= OnCoinsAdded;
+            Telretor.Platform.Purchases.RestoreSucceed -= OnPurchaseRestoreSucceed;
         }
         /// <summary>
         /// Rebuilds the row of service buttons and spaces them 200 units apart, centred on zero.
@@ -90,8 +92,8 @@ namespace Telretor.Application.Screens
                 // With vibration supported the panel grows to 450 high to fit a third row; without
                 // it, 300.
                 this.Line.GetComponent<RectTransform>().sizeDelta = new Vector2(910, 450);
-                this.musicT.transform.localPosition = new Vector3(0f, -210f, 0f);
-                this.soundT.transform.localPosition = new Vector3(0f, -100f, 0f);
+                this.musicT.transform.localPosition = new Vector3(0f, -100f, 0f);
+                this.soundT.transform.localPosition = new Vector3(0f, -210f, 0f);
             }
             else
             {

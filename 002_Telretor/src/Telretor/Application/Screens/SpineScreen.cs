@@ -26,7 +26,9 @@ namespace Telretor.Application.Screens
 
         public override void Unsubscribe()
         {
-
+            EventsManager.SpineScreen -= OnSpineScreen;
+            EventsManager.CurrencyChange -= OnCoinsAdded;
+            EventsManager.Gift -= Hide;
         }
         protected override void OnStartShowing()
         {
