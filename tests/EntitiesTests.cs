@@ -45,6 +45,15 @@ namespace Telretor.Tests
             protected override void UnlockContent() { base.UnlockContent(); this.locked = false; }
         }
 
+        class LockPopup : Popup
+        {
+            public bool locked;
+
+            protected override void LockContent() { base.LockContent(); this.locked = true; }
+
+            protected override void UnlockContent() { base.UnlockContent(); this.locked = false; }
+        }
+
         class WiredButton : Button
         {
             public void Wire(Vector3 offset, UnityEvent click, UnityEvent move)
@@ -336,7 +345,7 @@ namespace Telretor.Tests
         [Fact]
         public void Popup_ToggleShowsAndHides_ShowWhenVisibleCallsAtOnce_HideWhenHiddenNever()
         {
-            Popup popup = Make<Popup>("popup");
+            LockPopup popup = Make<LockPopup>("popup");
             popup.hidingAnimationTime = 0.25f;
             int shown = 0, hidden = 0, late = 0;
 
@@ -357,6 +366,14 @@ namespace Telretor.Tests
             Assert.Equal(0, late);
             Assert.False(popup.gameObject.activeSelf);
             Assert.Equal(2, shown);
+
+            // A lock-on-show popup shown again after a hide left it locked stays locked until the show ends.
+            popup.shouldLockContentOnStartShowing = true;
+            popup.showingAnimationTime = 0.25f;
+            popup.Show();
+            Assert.True(popup.locked);
+            PlayerLoop.Frames(20);
+            Assert.False(popup.locked);
         }
 
         // Colour and misc helpers ---------------------------------------------

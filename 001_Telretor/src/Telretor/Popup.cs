@@ -99,7 +99,7 @@ namespace Telretor
 				{
 					this.LockContent();
 				}
-				else
+				else if (this.shouldLockContentOnStartShowing == false)
 				{
 					this.UnlockContent();
 				}
