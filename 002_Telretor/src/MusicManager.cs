@@ -169,13 +169,13 @@ public static class MusicManager
         {
             var curveValue = SettingsManager.sound.fadeOutCurve.Evaluate(value);
             currentThemeInfo.node.source.volume = Mathf.Lerp(currentThemeStartVolume, 0, 1 - curveValue);
-        }, 0, 1, SettingsManager.sound.fadeOutTime).SetId("fade-out"));
+        }, 0, 1, SettingsManager.sound.fadeOutTime)).SetId("fade-out");
 
         DOTween.Sequence().Append(DOTween.To(value =>
         {
             var curveValue = SettingsManager.sound.fadeInCurve.Evaluate(value);
             nextThemeInfo.node.source.volume = Mathf.Lerp(0, nextThemeInfo.reference.volume, curveValue);
-        }, 0, 1, SettingsManager.sound.fadeInTime).SetId("fade-in"));
+        }, 0, 1, SettingsManager.sound.fadeInTime)).SetId("fade-in");
 
         // The timer uses soundSettings while the tweens use SettingsManager.sound; they match only
         // when both were initialised with the same settings. E.g. fade times 0.5 and 1.5 give a

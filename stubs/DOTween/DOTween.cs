@@ -54,8 +54,9 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Kills every tween whose id or target is targetOrId, sequences and tweens nested in
-        /// sequences included. With complete, each first jumps to its end (callbacks run).
+        /// Kills every tween whose id or target is targetOrId, sequences included; as in the
+        /// library, a tween nested in a sequence is not reached. With complete, each first jumps
+        /// to its end (callbacks run).
         /// </summary>
         public static int Kill(object targetOrId, bool complete = false)
         {
@@ -88,7 +89,7 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Live tweens with this id, nested ones included.
+        /// Live tweens with this id, nested ones left out.
         /// </summary>
         public static List<Tween> TweensById(object id)
         {
@@ -120,10 +121,6 @@ namespace DG.Tweening
                 if (key.Equals(tween.id) || byTarget && key.Equals(tween.target))
                 {
                     found.Add(tween);
-                }
-                if (tween is Sequence sequence)
-                {
-                    Collect(sequence.Children(), key, byTarget, found);
                 }
             }
         }
@@ -386,17 +383,6 @@ namespace DG.Tweening
         {
             this.items.Add(new Item { at = this.duration, callback = callback });
             return this;
-        }
-
-        internal IEnumerable<Tween> Children()
-        {
-            foreach (Item item in this.items)
-            {
-                if (item.tween != null)
-                {
-                    yield return item.tween;
-                }
-            }
         }
 
         internal override void Begin()
