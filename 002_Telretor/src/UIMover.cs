@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Slides or fades a UI element in and out; off-screen position and overshoot points are fixed in
-/// Awake from the anchored position at that time.
+/// Awake from the anchored position at the first Awake.
 /// </summary>
 public class UIMover : Node
 {
@@ -37,16 +37,22 @@ public class UIMover : Node
     protected override void Awake()
     {
         base.Awake();
-        // Captured once; any layout change after Awake is ignored unless Awake runs again, which
-        // ShowButton does when auto is false.
-        inScreenPosition = gameObject.GetComponent<RectTransform>().anchoredPosition;
+        // The rest position is captured at the first Awake only: when ShowButton runs it again
+        // (auto false), the element may still be where HideButton left it.
+        if (!isAwaked)
+        {
+            inScreenPosition = gameObject.GetComponent<RectTransform>().anchoredPosition;
+        }
         switch (direction)
         {
             case DIRECTION.NONE:
                 {
-                    // For NONE the current fade is kept as the target alpha that ShowButton fades
-                    // back up to.
-                    startFade = Node_Color.GetFade(this);
+                    // For NONE the first Awake's fade is kept as the target alpha that ShowButton
+                    // fades back up to.
+                    if (!isAwaked)
+                    {
+                        startFade = Node_Color.GetFade(this);
+                    }
                     break;
                 }
             case DIRECTION.DOWN:
@@ -88,8 +94,8 @@ public class UIMover : Node
 
     public void ShowButton()
     {
-        // With auto off, positions are recalculated on every show so they follow the current
-        // layout and screen size.
+        // With auto off, the off-screen and overshoot positions are recalculated on every show
+        // so they follow the current screen size.
         if (!auto)
         {
             Awake();
