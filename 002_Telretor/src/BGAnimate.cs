@@ -45,7 +45,7 @@ public class BGAnimate : Telretor.Node
             Node_Scale.SetScale(newBG, 0f);
             Node_Misc.SetParent(newBG, this, false);
             // Moves the new ball to the end of the sibling order so it draws after the older ones.
-            newBG.transform.SetSiblingIndex(newBG.transform.childCount - 1);
+            newBG.transform.SetSiblingIndex(transform.childCount - 1);
 
             // The colour alternates between color1 and color2 on each spawn.
             if (color)
