@@ -252,6 +252,8 @@ namespace Telretor.Tests
             Assert.Contains(both - first, new[] { 40, 60, 80, 100 });
             Assert.Equal(new[] { "MENU", "GIFT", "MENU" }, game.States());
             Assert.Equal(both.ToString(), Pref(game, "values.currency"));
+
+            Isolated.Run(nameof(Probes.GiftZipperOncePerRun), Isolated.Home());
         }
 
         // Share ---------------------------------------------------------------
@@ -635,6 +637,21 @@ namespace Telretor.Tests
                 Assert.Equal(State.MENU, StatesManager.currentState);
                 Assert.False((bool)typeof(MusicManager).GetField("isThemeChanging", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
             }
+        }
+
+        // Gift, revive and level preview --------------------------------------
+
+        public static void GiftZipperOncePerRun()
+        {
+            Launch();
+            var events = new List<string>();
+            Telretor.Application.EventsManager.SpineEvent += events.Add;
+            Live<Gift>().GiftCollect();
+            Frames(120);
+            Live<GiftScreen>().OnBonusClick();
+            Frames(120);
+            // The gift opens once on the show and once on the bonus run.
+            Assert.Equal(new[] { "Zipper", "Zipper" }, events);
         }
 
         static void Until(State state)

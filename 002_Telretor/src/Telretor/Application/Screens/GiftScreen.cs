@@ -96,9 +96,10 @@ namespace Telretor.Application.Screens
             gift.Reset();
             gift.StartAnimation("gift");
             
-            // A new handler is added on every StartAnimation, so a bonus run on the same skeleton
-            // adds another one.
-            gift.GetComponent<SkeletonAnimation>().AnimationState.Event += delegate(Esoteric.Spine.TrackEntry trackEntry, Esoteric.Spine.Event e) { EventsManager.OnSpineEvent(e.ToString());};
+            // The skeleton keeps its handlers across shows and bonus runs, so the one added before
+            // is taken off first.
+            gift.GetComponent<SkeletonAnimation>().AnimationState.Event -= OnGiftEvent;
+            gift.GetComponent<SkeletonAnimation>().AnimationState.Event += OnGiftEvent;
             
             if (!bonus)
             {
@@ -200,6 +201,11 @@ namespace Telretor.Application.Screens
         void ContinueMethod()
         {
             Hide(() => { StatesManager.ChangeState(StatesManager.previousState); });
+        }
+
+        void OnGiftEvent(Esoteric.Spine.TrackEntry trackEntry, Esoteric.Spine.Event e)
+        {
+            EventsManager.OnSpineEvent(e.ToString());
         }
         
     }
