@@ -654,6 +654,23 @@ namespace Telretor.Tests
             Assert.Equal(new[] { "Zipper", "Zipper" }, events);
         }
 
+        public static void ReviveAtTheLastSecond()
+        {
+            Launch();
+            Play();
+            Until(State.LOSE);
+            // Most of the line drawn: the loss offers a revive.
+            LevelsManager.currentLevelProgress = 100;
+            Until(State.REVIVE);
+            // The screen fades out for half a second, and the video is watched as the countdown's
+            // last second runs out.
+            Live<Revive>().hidingAnimationTime = 0.5f;
+            Frames(470);
+            Live<Revive>().OnContinueClick();
+            Frames(60);
+            Assert.Equal(State.TUTORIAL, StatesManager.currentState);
+        }
+
         static void Until(State state)
         {
             for (int i = 0; i < 1200 && StatesManager.currentState != state; i++)

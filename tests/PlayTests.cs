@@ -280,6 +280,9 @@ namespace Telretor.Tests
             Assert.Equal("GAMEOVER", Field(game, script, "over", "state"));
             Assert.Equal("0.00", Field(game, script, "restart", "progress"));
             Assert.Equal("1/1", Field(game, script, "restart", "level"));
+
+            // A revive as the countdown ends, while the screen fades out, is not overtaken by it.
+            Isolated.Run(nameof(Probes.ReviveAtTheLastSecond), Isolated.Home());
         }
 
         // Pause ---------------------------------------------------------------

@@ -65,6 +65,8 @@ namespace Telretor.Application.Screens
         protected override void OnStartHiding()
         {
             base.OnStartHiding();
+            // A countdown that ends while the screen fades out must not overrule the way it left.
+            StopCoroutine("Timer");
         }
 
         protected override void OnFinishHiding()
