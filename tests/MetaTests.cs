@@ -671,6 +671,33 @@ namespace Telretor.Tests
             Assert.Equal(State.TUTORIAL, StatesManager.currentState);
         }
 
+        public static void PreviewTwice()
+        {
+            // Level 1 finished with three stars.
+            PlayerPrefs.SetInt("2", 1);
+            PlayerPrefs.SetInt("Stars1", 3);
+            Launch();
+            var events = new List<string>();
+            Telretor.Application.EventsManager.SpineEvent += events.Add;
+            Live<Menu>().OnLevelsClick();
+            Frames(60);
+            for (int shown = 1; shown <= 2; shown++)
+            {
+                Object.FindObjectsOfType<Level>().First(level => level.index == 1).OnClick();
+                Frames(120);
+                // Each showing lights the three stars once.
+                Assert.Equal(3 * shown, events.Count(name => name == "Star"));
+                Live<SpineScreen>().OnReturnClick();
+                Frames(60);
+            }
+
+            // Index 0 is the current level's picture.
+            var global = Live<GlobalElements>();
+            global.StartSpine();
+            Frames(12);
+            Assert.Same(Resources.Load<Esoteric.Spine.Unity.SkeletonDataAsset>("Finish/Levels.2/Levels_SkeletonData"), global.spine.skeletonDataAsset);
+        }
+
         static void Until(State state)
         {
             for (int i = 0; i < 1200 && StatesManager.currentState != state; i++)

@@ -339,6 +339,9 @@ namespace Telretor.Tests
             Assert.Equal("TUTORIAL", Field(game, script, "replay", "state"));
             Assert.Equal("1/5", Field(game, script, "replay", "level"));
             Assert.Equal("GAME", Field(game, script, "playing", "state"));
+
+            // Previewed twice in one launch, the picture and its stars come each time, once.
+            Isolated.Run(nameof(Probes.PreviewTwice), Isolated.Home());
         }
 
         // Faults --------------------------------------------------------------

@@ -46,8 +46,8 @@ public class GlobalElements : Entity
     
     public void StartSpine(bool isLight = true,bool fullAnimation = true,bool isStars = false, int index = 0)
     {
-        // The spine is loaded with the raw index before 0 is replaced by the current level below.
-        LoadSpine(index);
+        // 0 means the current level here as well as below.
+        LoadSpine(index == 0 ? LevelsManager.currentLevel : index);
         Sequence(Tweener.Delay(this, 0.1f), Tweener.Finish(this, () =>
         {
             starsContainer.SetPositionY(350);
@@ -112,7 +112,10 @@ public class GlobalElements : Entity
                     if (LevelsManager.structure.levels[index-1].stars > i)
                     {
                         stars[i].AnimationState.SetAnimation(1, "show", false);
-                        stars[i].AnimationState.Event+=delegate(TrackEntry trackEntry, Esoteric.Spine.Event e) { EventsManager.OnSpineEvent(e.ToString());};
+                        // The stars live on between calls, so the handler added before is taken off
+                        // first.
+                        stars[i].AnimationState.Event -= OnStarEvent;
+                        stars[i].AnimationState.Event += OnStarEvent;
                     }
                     else
                     {
@@ -120,7 +123,8 @@ public class GlobalElements : Entity
                     }
                     // StarsIdle runs when any star finishes, switching every lit star to the
                     // looping idle on track 1.
-                    stars[i].AnimationState.Complete += delegate(TrackEntry b) { StarsIdle();};
+                    stars[i].AnimationState.Complete -= OnStarComplete;
+                    stars[i].AnimationState.Complete += OnStarComplete;
                 }
             }
 
@@ -134,6 +138,16 @@ public class GlobalElements : Entity
         }));
     }
 
+
+    void OnStarEvent(TrackEntry trackEntry, Esoteric.Spine.Event e)
+    {
+        EventsManager.OnSpineEvent(e.ToString());
+    }
+
+    void OnStarComplete(TrackEntry b)
+    {
+        StarsIdle();
+    }
 
     void StarsIdle()
     {
@@ -149,9 +163,10 @@ public class GlobalElements : Entity
     
     public void StopSpine()
     {
-        // Destroys the object built by the most recent LoadSpine; earlier ones are not tracked
-        // here.
-        Destroy(spine.gameObject);
+        // Destroys the picture the last StartSpine set up; earlier ones are not tracked here.
+        // Object.Destroy, since Node's own Destroy(bool) would take the GameObject as a bool and
+        // switch this node off.
+        Object.Destroy(spine.gameObject);
         for(int i = 0; i < stars.Count; i++)
         {
             stars[i].GetComponent<Node>().Destroy();
