@@ -252,6 +252,8 @@ namespace Telretor.Tests
             Assert.Contains(both - first, new[] { 40, 60, 80, 100 });
             Assert.Equal(new[] { "MENU", "GIFT", "MENU" }, game.States());
             Assert.Equal(both.ToString(), Pref(game, "values.currency"));
+
+            Isolated.Run(nameof(Probes.GiftZipperOncePerRun), Isolated.Home());
         }
 
         // Share ---------------------------------------------------------------
@@ -635,6 +637,65 @@ namespace Telretor.Tests
                 Assert.Equal(State.MENU, StatesManager.currentState);
                 Assert.False((bool)typeof(MusicManager).GetField("isThemeChanging", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
             }
+        }
+
+        // Gift, revive and level preview --------------------------------------
+
+        public static void GiftZipperOncePerRun()
+        {
+            Launch();
+            var events = new List<string>();
+            Telretor.Application.EventsManager.SpineEvent += events.Add;
+            Live<Gift>().GiftCollect();
+            Frames(120);
+            Live<GiftScreen>().OnBonusClick();
+            Frames(120);
+            // The gift opens once on the show and once on the bonus run.
+            Assert.Equal(new[] { "Zipper", "Zipper" }, events);
+        }
+
+        public static void ReviveAtTheLastSecond()
+        {
+            Launch();
+            Play();
+            Until(State.LOSE);
+            // Most of the line drawn: the loss offers a revive.
+            LevelsManager.currentLevelProgress = 100;
+            Until(State.REVIVE);
+            // The screen fades out for half a second, and the video is watched as the countdown's
+            // last second runs out.
+            Live<Revive>().hidingAnimationTime = 0.5f;
+            Frames(470);
+            Live<Revive>().OnContinueClick();
+            Frames(60);
+            Assert.Equal(State.TUTORIAL, StatesManager.currentState);
+        }
+
+        public static void PreviewTwice()
+        {
+            // Level 1 finished with three stars.
+            PlayerPrefs.SetInt("2", 1);
+            PlayerPrefs.SetInt("Stars1", 3);
+            Launch();
+            var events = new List<string>();
+            Telretor.Application.EventsManager.SpineEvent += events.Add;
+            Live<Menu>().OnLevelsClick();
+            Frames(60);
+            for (int shown = 1; shown <= 2; shown++)
+            {
+                Object.FindObjectsOfType<Level>().First(level => level.index == 1).OnClick();
+                Frames(120);
+                // Each showing lights the three stars once.
+                Assert.Equal(3 * shown, events.Count(name => name == "Star"));
+                Live<SpineScreen>().OnReturnClick();
+                Frames(60);
+            }
+
+            // Index 0 is the current level's picture.
+            var global = Live<GlobalElements>();
+            global.StartSpine();
+            Frames(12);
+            Assert.Same(Resources.Load<Esoteric.Spine.Unity.SkeletonDataAsset>("Finish/Levels.2/Levels_SkeletonData"), global.spine.skeletonDataAsset);
         }
 
         static void Until(State state)
