@@ -345,6 +345,12 @@ namespace Telretor.Tests
         {
             Isolated.Run(nameof(Probes.PerfectModeToMenu), Isolated.Home());
         }
+
+        [Fact]
+        public void PerfectMode_ALineMissedAfterALongStreak_EndsIt_PassedBarsAreFull_TheRebuiltFieldListsOnlyItsBlocks()
+        {
+            Isolated.Run(nameof(Probes.StreakMissed), Isolated.Home());
+        }
     }
 
     /// <summary>
@@ -635,6 +641,54 @@ namespace Telretor.Tests
                 Assert.Equal(State.MENU, StatesManager.currentState);
                 Assert.False((bool)typeof(MusicManager).GetField("isThemeChanging", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
             }
+        }
+
+        public static void StreakMissed()
+        {
+            Launch();
+            List<Node> ground = Telretor.Application.Entities.TableGenerator.groundElements;
+            int blocks = ground.Count;
+            Live<Menu>().OnStartClick();
+            Frames(30);
+            // Steered along level 1's line as the play tests steer it, past a quarter of the level.
+            var control = Live<Telretor.Application.Control>();
+            Input.mousePosition = new Vector3(540, 960, 0);
+            control.OnPointerDown();
+            foreach (string[] parts in PlayTests.LevelSteering[0].Split(' ').Take(33).Select(value => value.Split('*')))
+            {
+                for (int i = parts.Length > 1 ? int.Parse(parts[1]) : 1; i > 0; i--)
+                {
+                    // As the host plays "move X", "frames 5": a move, then a move before each frame.
+                    Input.mousePosition = new Vector3(int.Parse(parts[0]), 960, 0);
+                    for (int frame = 0; frame < 6; frame++)
+                    {
+                        control.OnPointerMove();
+                        if (frame > 0) PlayerLoop.Frame();
+                    }
+                }
+            }
+            Func<FieldInfo, object, bool> on = (field, owner) => (bool)field.GetValue(owner);
+            FieldInfo pen = typeof(MarkerManager).GetField("inPerfectMode", BindingFlags.NonPublic | BindingFlags.Instance);
+            FieldInfo colour = typeof(ColorsManager).GetField("inPerfectMode", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.True(on(pen, MarkerManager.Instance) && on(colour, null));
+            // The first bar was passed between two frames: it is full.
+            Assert.Equal(1f, typeof(UnityEngine.UI.Image).GetField("m_fillAmount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Live<Telretor.Application.Screens.Game>().Bars[0]));
+
+            // Let go, the pen misses the next line: the streak of more than three lines ends.
+            control.OnPointerUp();
+            Frames(30);
+            Assert.Equal(State.GAME, StatesManager.currentState);
+            Assert.False(on(pen, MarkerManager.Instance) || on(colour, null));
+            // The ground blocks behind the pen were culled; each block listed is live and listed once.
+            Assert.Equal(ground.Count, ground.Distinct().Count(block => block.states.create));
+
+            // The field rebuilt for the menu lists its own blocks only.
+            StatesManager.ChangeState(State.PAUSE);
+            Frames(30);
+            Live<Pause>().OnMenuClick();
+            Frames(90);
+            Assert.Equal(blocks, ground.Count);
+            Assert.Equal(blocks, ground.Distinct().Count(block => block.states.create));
         }
 
         static void Until(State state)

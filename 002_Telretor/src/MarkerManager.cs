@@ -421,7 +421,7 @@ public class MarkerManager : MonoBehaviour
             float lastLinePositionZ = ((Line)Managers.PoolsManager.GetPool<Line>().Element(previousDashLineWeWasInside.poolIndex + 1)).lastPointPositionZ;
             if (joints.transform.position.z > lastLinePositionZ)
             {
-                if (perfectModeDashLinesCollected == 3)
+                if (perfectModeDashLinesCollected >= 3)
                 {
                     EventsManager.OnPlayerBrokePerfectMode();
                 }

@@ -113,6 +113,7 @@ namespace Telretor.Application.Entities
             PoolsManager.GetPool<Ground>().Clear();
             PoolsManager.GetPool<Floor>().Clear();
             items.Clear();
+            groundElements.Clear();
             planeList.Clear();
         }
 
@@ -245,6 +246,7 @@ namespace Telretor.Application.Entities
                 if (destroyDist > pos)
                 {
                     items[i].Destroy(true);
+                    groundElements.Remove(items[i]);
                     items.RemoveAt(i);
                 }
             }

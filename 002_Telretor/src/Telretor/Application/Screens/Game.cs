@@ -52,6 +52,11 @@ namespace Telretor.Application.Screens
                 // to 0.4. It is divided back afterwards so the field stays in 0..1.
                 progress *= Bars.Count;
                 i = (int)progress;
+                // Bars passed between two frames are filled too, not left at their last fill.
+                for (int k = 0; k < i && k < Bars.Count; k++)
+                {
+                    Bars[k].fillAmount = 1;
+                }
                 // At full progress i equals Bars.Count, so the index check prevents going out of
                 // range.
                 if (i < Bars.Count)
