@@ -89,8 +89,8 @@ public static class ColorsManager
         Node drawElement = MarkerManager.Instance.marker.drawElementRenderer;
 
         fill.StopTween("fillRenderer");
-        fill.StopTween("markerCap");
-        fill.StopTween("drawElement");
+        markerCap.StopTween("markerCap");
+        drawElement.StopTween("drawElement");
 
         TrailRenderer trail = MarkerManager.Instance.trail;
         Color color = GetInkColor(MarkerManager.Instance.randomMarker);

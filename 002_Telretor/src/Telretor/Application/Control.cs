@@ -39,6 +39,9 @@ namespace Telretor.Application
         protected override void OnDestroy()
         {
             base.OnDestroy();
+            EventsManager.Reset -= OnReset;
+            EventsManager.Game -= OnReset;
+            EventsManager.Tutorial -= OnReset;
         }
 
         public virtual void OnPointerDown()

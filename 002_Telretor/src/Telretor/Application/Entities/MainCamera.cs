@@ -22,9 +22,9 @@ namespace Telretor.Application.Entities
         #region INSPECTOR
 
         /// <summary>
-        /// The inspector range is 1 to 20, but the default of -11.5 lies outside it.
+        /// Negative, so the camera stays behind the marker; the default is -11.5.
         /// </summary>
-        [Range(1, 20)]
+        [Range(-20, -1)]
         public float offsetZ = -11.5f;
 
         #endregion INSPECTOR
