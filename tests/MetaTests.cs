@@ -652,11 +652,12 @@ namespace Telretor.Tests
             int blocks = ground.Count;
             Live<Menu>().OnStartClick();
             Frames(30);
-            // Steered along level 1's line as the play tests steer it, past a quarter of the level.
+            // Steered along level 1's line as the play tests steer it, to z 104, where the lines
+            // behind the pen have been culled and the pool's slots are no longer in track order.
             var control = Live<Telretor.Application.Control>();
             Input.mousePosition = new Vector3(540, 960, 0);
             control.OnPointerDown();
-            foreach (string[] parts in PlayTests.LevelSteering[0].Split(' ').Take(33).Select(value => value.Split('*')))
+            foreach (string[] parts in PlayTests.LevelSteering[0].Split(' ').Take(80).Select(value => value.Split('*')))
             {
                 for (int i = parts.Length > 1 ? int.Parse(parts[1]) : 1; i > 0; i--)
                 {

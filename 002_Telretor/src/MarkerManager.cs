@@ -414,11 +414,13 @@ public class MarkerManager : MonoBehaviour
                 }
             }
         }
-        if (previousDashLineWeWasInside != null && previousDashLineWeWasInside.poolIndex + 1 < Managers.PoolsManager.GetPool<Line>().GetElements().Count)
+        // The next line along the track, when there is one: the live line whose end Z is the nearest
+        // beyond the last line touched's.
+        Line nextDashLine = previousDashLineWeWasInside == null ? null : Managers.PoolsManager.GetPoolElements<Line>().Where(line => line.states.create && line.lastPointPositionZ > previousDashLineWeWasInside.lastPointPositionZ).OrderBy(line => line.lastPointPositionZ).FirstOrDefault();
+        if (nextDashLine != null)
         {
-            // Reads the pool element after the last line touched, when there is one; once the
-            // anchors pass its end Z, the streak count drops to 0.
-            float lastLinePositionZ = ((Line)Managers.PoolsManager.GetPool<Line>().Element(previousDashLineWeWasInside.poolIndex + 1)).lastPointPositionZ;
+            // Once the anchors pass its end Z, the streak count drops to 0.
+            float lastLinePositionZ = nextDashLine.lastPointPositionZ;
             if (joints.transform.position.z > lastLinePositionZ)
             {
                 if (perfectModeDashLinesCollected >= 3)
