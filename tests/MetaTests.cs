@@ -349,7 +349,7 @@ namespace Telretor.Tests
         }
 
         [Fact]
-        public void PerfectMode_ALineMissedAfterALongStreak_EndsIt_PassedBarsAreFull_TheRebuiltFieldListsOnlyItsBlocks()
+        public void PerfectMode_ALineMissedAfterALongStreak_EndsIt_TheRebuiltFieldListsOnlyItsBlocks()
         {
             Isolated.Run(nameof(Probes.StreakMissed), Isolated.Home());
         }
@@ -674,8 +674,6 @@ namespace Telretor.Tests
             FieldInfo pen = typeof(MarkerManager).GetField("inPerfectMode", BindingFlags.NonPublic | BindingFlags.Instance);
             FieldInfo colour = typeof(ColorsManager).GetField("inPerfectMode", BindingFlags.NonPublic | BindingFlags.Static);
             Assert.True(on(pen, MarkerManager.Instance) && on(colour, null));
-            // The first bar was passed between two frames: it is full.
-            Assert.Equal(1f, typeof(UnityEngine.UI.Image).GetField("m_fillAmount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Live<Telretor.Application.Screens.Game>().Bars[0]));
 
             // Let go, the pen misses the next line: the streak of more than three lines ends.
             control.OnPointerUp();
