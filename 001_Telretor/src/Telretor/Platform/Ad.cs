@@ -165,10 +165,9 @@ namespace Telretor.Platform
         public static State state = (State) Storage.GetInt("states.ad", (int) default(State));
 
         /// <summary>
-        /// This is declared as Counters but holds timestamps, not counts. Only the interstitial
-        /// field is read or written, as the time of the last interstitial.
+        /// Only the interstitial field is read or written, as the time of the last interstitial.
         /// </summary>
-        public static Counters times;
+        public static Times times;
         public static Counters counters;
         public static Proccess proccess;
         public static Actions actions;
@@ -1013,7 +1012,6 @@ namespace Telretor.Platform
             // This 15 second timeout counts in DOTween's default time, which follows
             // Time.timeScale. If the time scale is 0 while waiting, the timeout and the one second
             // poll do not advance.
-            Func<int> timeout = delegate { return 15; };
             actions.interstitial = action;
             Ad.proccess.interstitial = proccess;
 
@@ -1057,7 +1055,7 @@ namespace Telretor.Platform
                     // timeout and the poll together. If the ad turns up first, the poll kills the
                     // timeout; if 15 seconds pass, the timeout kills the poll and reports an
                     // error.
-                    DOTween.Sequence().AppendInterval(timeout()).AppendCallback(delegate
+                    DOTween.Sequence().AppendInterval(15).AppendCallback(delegate
                     {
                         DOTween.Kill("telretor.ad.interstitial");
                         OnInterstitialError();
@@ -1081,7 +1079,6 @@ namespace Telretor.Platform
         
         private static void ShowIncentivized(Action<EventType> action, Action<bool> proccess)
         {
-            Func<int> timeout = delegate { return 15; };
             actions.incentivized = action;
             Ad.proccess.incentivized = proccess;
 
@@ -1120,7 +1117,7 @@ namespace Telretor.Platform
                     
                     // The incentivized ad uses the same timeout and poll pair, under its own id,
                     // so killing it leaves any running interstitial sequences alone.
-                    DOTween.Sequence().AppendInterval(timeout()).AppendCallback(delegate
+                    DOTween.Sequence().AppendInterval(15).AppendCallback(delegate
                     {
                         DOTween.Kill("telretor.ad.incentivized");
                         OnIncentivizedError();
@@ -1134,7 +1131,7 @@ namespace Telretor.Platform
                             HZIncentivizedAd.Show();
                         }
                         
-                    }).SetLoops(-1).SetId("telretor.ad.incentivized");;
+                    }).SetLoops(-1).SetId("telretor.ad.incentivized");
                     break;
             }
         }
