@@ -182,7 +182,7 @@ namespace Telretor
 			{
 				// Share.Picture reads this same path, so the two must stay in step; calling this
 				// before MakeScreenshot has no buffer to encode.
-				File.WriteAllBytes(Application.persistentDataPath + "/share" + ".picture.png", screenshotBuffer.EncodeToPNG());
+				File.WriteAllBytes(Application.persistentDataPath + "/share.picture.png", screenshotBuffer.EncodeToPNG());
 			}
 		}
 	}

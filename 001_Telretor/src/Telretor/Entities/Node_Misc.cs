@@ -16,12 +16,12 @@ namespace Telretor.Entities
         }
 
         /// <summary>
-        /// The flag is worldPositionStays. False keeps local values, so the object may visibly
-        /// move, and a null parent moves the node to the scene root.
+        /// False keeps local values, so the object may visibly move, and a null parent moves the
+        /// node to the scene root.
         /// </summary>
-        public static void SetParent(this Node node, Node parent, bool transform = false)
+        public static void SetParent(this Node node, Node parent, bool worldPositionStays = false)
         {
-            node.transform.SetParent(parent == null ? null : parent.transform, transform);
+            node.transform.SetParent(parent == null ? null : parent.transform, worldPositionStays);
         }
 
         public static void SetLayer(this Node node, int layer)
