@@ -1,5 +1,5 @@
 // Stands in for the Google Play Games plugin's and the Play services' types that the project's
-// own GooglePlayGames files name in their declarations (001_Telretor/src/GooglePlayGames). Nothing
+// own GooglePlayGames files name in their declarations (Telretor/src/GooglePlayGames). Nothing
 // calls into them, so they are declarations only.
 
 namespace GooglePlayGames
