@@ -31,8 +31,6 @@ public static class ServicesManager
     /// </summary>
     public static void ShowPromotion(Action<bool> action)
     {
-        Func<float> GetDelayTime = () => 5;
-
         if (Internet.Status() == Telretor.Platform.Internet.Type.NONE)
         {
             action(false);
@@ -54,7 +52,7 @@ public static class ServicesManager
                 EventsManager.OnHideLoading(() => action(true));
             });
 
-            DOTween.Sequence().AppendInterval(GetDelayTime())
+            DOTween.Sequence().AppendInterval(5)
                 .AppendCallback(() =>
                 {
                     EventsManager.OnHideLoading(() =>
@@ -90,8 +88,6 @@ public static class ServicesManager
     
     public static void ShowLeaderboards(Action<bool> action)
     {
-        Func<float> GetDelayTime = () => 15;
-
         if (Internet.Status() == Telretor.Platform.Internet.Type.NONE)
         {
             action(false);
@@ -116,7 +112,7 @@ public static class ServicesManager
                 EventsManager.OnHideLoading(() => action(true));
             });
             
-            DOTween.Sequence().AppendInterval(GetDelayTime())
+            DOTween.Sequence().AppendInterval(15)
                 .AppendCallback(() =>
                 {
                     EventsManager.OnHideLoading(() => action(false));
@@ -127,8 +123,6 @@ public static class ServicesManager
 
     public static void MakeShare(Action<bool> action)
     {
-        Func<float> GetDelayTime = () => 2;
-        
         if (Internet.Status() == Telretor.Platform.Internet.Type.NONE)
         {
             action(false);
@@ -141,7 +135,7 @@ public static class ServicesManager
             // LevelsManager.lastAvailable - 1 completed levels.
             Media.SaveScreenshot();
 
-            DOTween.Sequence().AppendInterval(GetDelayTime()).AppendCallback(() =>
+            DOTween.Sequence().AppendInterval(2).AppendCallback(() =>
                 Share.Picture(string.Format("OMG! I've completed {0} levels in #PenRun! Try to beat my result!\n{1}", LevelsManager.lastAvailable - 1, Settings_Parameters.GetStoreLink(Settings.GetInstance())), (state, service) =>
                     EventsManager.OnHideLoading(() =>
                     {
