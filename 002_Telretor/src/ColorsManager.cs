@@ -18,7 +18,7 @@ public static class ColorsManager
     public static void Initialize()
     {
         values = new Values();
-        values.inkByBallID = new Dictionary<int, Color>(ItemsManager.allItems.Count);
+        values.inkByItemIndex = new Dictionary<int, Color>(ItemsManager.allItems.Count);
 
         for (int i = 0; i < ItemsManager.allItems.Count; i++)
         {
@@ -26,7 +26,7 @@ public static class ColorsManager
             // black ink.
             ColorUtility.TryParseHtmlString(ItemsManager.allItems[i].inkhex, out var value);
             // Add throws if two items share an index.
-            values.inkByBallID.Add(ItemsManager.allItems[i].index, value);
+            values.inkByItemIndex.Add(ItemsManager.allItems[i].index, value);
         }
 
         EventsManager.PlayerStartedPerfectMode += OnPlayerStartedPerfectMode;
@@ -92,10 +92,9 @@ public static class ColorsManager
         markerCap.StopTween("markerCap");
         drawElement.StopTween("drawElement");
 
-        TrailRenderer trail = MarkerManager.Instance.trail;
         Color color = GetInkColor(MarkerManager.Instance.randomMarker);
         MarkerManager.Instance.trail.endColor = color;
-        trail.startColor = color;
+        MarkerManager.Instance.trail.startColor = color;
 
         fill.Sequence(Tweener_Color.Color(fill, duration, currentColor), Tweener_Misc.Name(fill, "fillRenderer"));
         markerCap.Sequence(Tweener_Color.Color(markerCap, duration, currentColor), Tweener_Misc.Name(markerCap, "markerCap"));
@@ -112,7 +111,7 @@ public static class ColorsManager
     /// </summary>
     public static Color GetInkColor(int index = -1) 
     {
-        if (index == -1) return values.inkByBallID[ItemsManager.current.index];
+        if (index == -1) return values.inkByItemIndex[ItemsManager.current.index];
 
         ColorUtility.TryParseHtmlString(ItemsManager.unlockItems[index].inkhex, out var current);
         return current;
@@ -120,6 +119,6 @@ public static class ColorsManager
 
     public struct Values
     {
-        public Dictionary<int, Color> inkByBallID;
+        public Dictionary<int, Color> inkByItemIndex;
     }
 }

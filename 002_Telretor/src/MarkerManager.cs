@@ -121,7 +121,7 @@ public class MarkerManager : MonoBehaviour
                 dashLine.Scale(0.2f, 1d)
             );
 
-            Telretor.Node lineRenderer = ((Telretor.Node)dashLine.nodeLineRenderer);
+            Telretor.Node lineRenderer = dashLine.nodeLineRenderer;
             lineRenderer.Sequence
             (
                 lineRenderer.Delay(delay),
@@ -237,10 +237,10 @@ public class MarkerManager : MonoBehaviour
     {
         if (!isInkSmallAmount) return;
         isInkSmallAmount = false;
-        Telretor.Node body = marker.fillRenderer.GetComponent<Telretor.Node>();
-        body.StopTween("no-ink");
+        Telretor.Node fill = marker.fillRenderer.GetComponent<Telretor.Node>();
+        fill.StopTween("no-ink");
         // Restores the ink colour in case the blink stopped on white.
-        body.GetComponent<Vertex>().SetColor(ColorsManager.GetInkColor(randomMarker));
+        fill.GetComponent<Vertex>().SetColor(ColorsManager.GetInkColor(randomMarker));
     }
     private void OnDropCollected()
     {
@@ -336,7 +336,7 @@ public class MarkerManager : MonoBehaviour
             case Marker.LoseReason.NO_INK:
                 rigidbody.velocity = Vector3.forward * 2;
                 // For NO_INK the spin is either on or zero, depending on the chance roll.
-                rigidbody.angularVelocity = Vector3.forward * 2 * (float)Telretor.Math.Chance(50);
+                rigidbody.angularVelocity = Vector3.forward * 2 * Telretor.Math.Chance(50);
                 break;
         }
     }
@@ -578,7 +578,7 @@ public class MarkerManager : MonoBehaviour
         {
             if (obstacle.states.create)
             {
-                float p = ((Telretor.Node)obstacle).GetPosition().z;
+                float p = obstacle.GetPosition().z;
                 // Clears obstacles from half the span behind the respawn point to a full span
                 // ahead, here 5 units back and 10 ahead, so the revived pen is not hit at once.
                 if (p > z - zscale / 2 && p < z + zscale)

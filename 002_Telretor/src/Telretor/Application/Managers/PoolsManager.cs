@@ -81,8 +81,7 @@ namespace Telretor.Application.Managers
             foreach (var pool in GetPools<T>())
                 foreach (var node in pool.GetElements().ToList())
                 {
-                    var element = (T) node;
-                    yield return element;
+                    yield return (T) node;
                 }
         }
     }

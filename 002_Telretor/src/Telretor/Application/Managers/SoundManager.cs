@@ -65,7 +65,7 @@ namespace Telretor.Application.Managers
         /// </summary>
         private static void OnPerfectModeNodePulsation(Line line)
         {
-            var distanceToLine = Mathf.Abs(MarkerManager.Instance.marker.transform.transform.position.z -
+            var distanceToLine = Mathf.Abs(MarkerManager.Instance.marker.transform.position.z -
                                            line.lastPointPositionZ);
             const float maxV = 20f;
                 

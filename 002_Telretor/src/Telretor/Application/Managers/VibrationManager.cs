@@ -7,29 +7,21 @@ namespace Telretor.Application.Managers
 {
     public static class VibrationManager
     {
-        static Action<int> OnPlayerTouchedDashLineMethod;
-        static Action OnReviveDefaultTimerMethod;
-        static Action OnReviveFinalTimerMethod;
-
         public static void Initialize()
         {
             Subscribe();
         }
 
         /// <summary>
-        /// Each delegate is created once and cached, so the same instance is added to the events;
-        /// calling Subscribe again still adds a second handler and doubles the vibration.
+        /// Calling Subscribe again adds a second handler and doubles the vibration.
         /// </summary>
         static void Subscribe()
         {
-            if (OnPlayerTouchedDashLineMethod == null) { OnPlayerTouchedDashLineMethod = new Action<int>(OnPlayerTouchedDashLine); }
-            EventsManager.PlayerTouchedDashLine += OnPlayerTouchedDashLineMethod;
+            EventsManager.PlayerTouchedDashLine += OnPlayerTouchedDashLine;
 
-            if (OnReviveDefaultTimerMethod == null) { OnReviveDefaultTimerMethod = new Action(OnReviveDefaultTimer); }
-            EventsManager.ReviveDefaultTimer += OnReviveDefaultTimerMethod;
+            EventsManager.ReviveDefaultTimer += OnReviveDefaultTimer;
 
-            if (OnReviveFinalTimerMethod == null) { OnReviveFinalTimerMethod = new Action(OnReviveFinalTimer); }
-            EventsManager.ReviveFinalTimer += OnReviveFinalTimerMethod;
+            EventsManager.ReviveFinalTimer += OnReviveFinalTimer;
         }
 
         static void OnReviveDefaultTimer()
