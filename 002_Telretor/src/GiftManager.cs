@@ -8,7 +8,7 @@ public class GiftManager
     /// minutes after opening.
     /// </summary>
     private static int openTime;
-    private static int remainingTime;
+    private static int elapsedTime;
     public static bool gift;
     public static void Initialize()
     {
@@ -19,12 +19,12 @@ public class GiftManager
 
     private static void Update()
     {
-        // Once ready, the timer stops updating until OpenGift clears the flag, so GetRemainingTime
-        // holds its last value; it is elapsed time, not time left.
+        // Once ready, the timer stops updating until OpenGift clears the flag, so GetElapsedTime
+        // holds its last value.
         if (!gift) 
         {
-            remainingTime = Times.Now() - openTime;
-            if (remainingTime > timeToGift)
+            elapsedTime = Times.Now() - openTime;
+            if (elapsedTime > timeToGift)
             {
                 EventsManager.OnGiftReady();
                 gift = true;
@@ -42,9 +42,9 @@ public class GiftManager
         StatesManager.ChangeState(StatesManager.State.GIFT);
     }
 
-    public static int GetRemainingTime()
+    public static int GetElapsedTime()
     {
-        return remainingTime;
+        return elapsedTime;
     }
 
     public static int GetOpenTime()

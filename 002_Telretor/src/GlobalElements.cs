@@ -92,7 +92,7 @@ public class GlobalElements : Entity
                 spine.AnimationState.ClearTracks();
                 spine.AnimationState.SetAnimation(0, "Show", false);
                 // A new Complete handler is added on each StartSpine call for this spine.
-                spine.AnimationState.Complete += delegate(TrackEntry b) { spine.AnimationState.ClearTracks(); spine.AnimationState.AddAnimation(0, "Idle", true, 0.0f);};
+                spine.AnimationState.Complete += delegate(TrackEntry trackEntry) { spine.AnimationState.ClearTracks(); spine.AnimationState.AddAnimation(0, "Idle", true, 0.0f);};
             }
             else
             {
@@ -144,7 +144,7 @@ public class GlobalElements : Entity
         EventsManager.OnSpineEvent(e.ToString());
     }
 
-    void OnStarComplete(TrackEntry b)
+    void OnStarComplete(TrackEntry trackEntry)
     {
         StarsIdle();
     }

@@ -40,7 +40,7 @@ public class Line : Node, Telretor.Entities.IPoolable
 
     #endregion ENTITY STATES
 
-    public void UseByMarker(int random)
+    public void UseByMarker(int randomMarker)
     {
         // Guarded so that repeated contact does not restart the tweens.
         if (isUsedByMarker)
@@ -58,7 +58,7 @@ public class Line : Node, Telretor.Entities.IPoolable
 
         lineNode.Sequence(new Tween[]
         {
-            Telretor.Tweener_Color.Color(lineNode, 0.5, ColorsManager.GetInkColor(random)),
+            Telretor.Tweener_Color.Color(lineNode, 0.5, ColorsManager.GetInkColor(randomMarker)),
         });
     }
 }

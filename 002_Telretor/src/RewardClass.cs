@@ -27,12 +27,12 @@ public class RewardClass : MonoBehaviour
     /// </summary>
     public static void showRewardVideo()
     {
-        using (AndroidJavaClass mToastClass = new AndroidJavaClass("com.google.littleDog.ReviewGuide"))
+        using (AndroidJavaClass reviewGuide = new AndroidJavaClass("com.google.littleDog.ReviewGuide"))
         {
-            object[] toastParams = new object[2];
-            toastParams[0] = 200L;
-            toastParams[1] = 1;
-            mToastClass.CallStatic("postShowReviewGuide", toastParams);
+            object[] arguments = new object[2];
+            arguments[0] = 200L;
+            arguments[1] = 1;
+            reviewGuide.CallStatic("postShowReviewGuide", arguments);
         }
     }
 
@@ -91,12 +91,12 @@ public class RewardClass : MonoBehaviour
         Debug.LogError("我们自己的类被调用了");
         myAction2 = action;
 
-        using (AndroidJavaClass mToastClass = new AndroidJavaClass("com.google.littleDog.ReviewGuide"))
+        using (AndroidJavaClass reviewGuide = new AndroidJavaClass("com.google.littleDog.ReviewGuide"))
         {
-            object[] toastParams = new object[2];
-            toastParams[0] = 200L;
-            toastParams[1] = 1;
-            mToastClass.CallStatic("postShowReviewGuide", toastParams);
+            object[] arguments = new object[2];
+            arguments[0] = 200L;
+            arguments[1] = 1;
+            reviewGuide.CallStatic("postShowReviewGuide", arguments);
         }
     }
 

@@ -78,7 +78,7 @@ namespace Telretor.Application.Managers
 
         static void OnGift() => Ad.Hide(Ad.Type.BANNER);
 
-        static void OnReward(int action) => Ad.Hide(Ad.Type.BANNER);
+        static void OnReward(int reward) => Ad.Hide(Ad.Type.BANNER);
 
         static void OnShowLoading(System.Action action) => Ad.Hide(Ad.Type.BANNER);
 
