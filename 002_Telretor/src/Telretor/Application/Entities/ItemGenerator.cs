@@ -160,9 +160,9 @@ namespace Telretor.Application.Entities
             float minDistance = 25.0f;
             float maxDistance = 40.0f;
 
-            float offsetBetweenSensor = 2f;
+            float offsetBetweenCoins = 2f;
 
-            float xLine = 1f;
+            float yPos = 1f;
             float xOffset = 0f;
 
             float onLineProb = 0.1f;
@@ -211,14 +211,14 @@ namespace Telretor.Application.Entities
                     if (spawnLeft) { position_x -= sweep; }
                     else { position_x += sweep; }
 
-                    position = new Vector3(position_x, xLine, currentCointZ);
+                    position = new Vector3(position_x, yPos, currentCointZ);
                     coin.SetPosition(position);
                     // Pushes the coin forward past other table objects; a push past 5 units before
                     // the finish drops it and ends the pass.
                     while (CheckCollisionWithElements(coin))
                     {
-                        currentCointZ += offsetBetweenSensor;
-                        position = new Vector3(position_x, xLine, currentCointZ);
+                        currentCointZ += offsetBetweenCoins;
+                        position = new Vector3(position_x, yPos, currentCointZ);
                         coin.SetPosition(position);
 
                         if (currentCointZ > finZPoint - 5)
@@ -234,7 +234,7 @@ namespace Telretor.Application.Entities
                     );
 
                     spawnLeft = !spawnLeft;
-                    currentCointZ += offsetBetweenSensor;
+                    currentCointZ += offsetBetweenCoins;
                 }
 
                 // Gap between rows is only 25 or 39, since the step of 14 allows two values.
@@ -253,7 +253,7 @@ namespace Telretor.Application.Entities
             float minDistance = 10.0f;
             float maxDistance = 15.0f;
 
-            int rotatePerSec = 360;
+            int maxYaw = 360;
 
             int objPoolsCount = 3;
 
@@ -289,7 +289,7 @@ namespace Telretor.Application.Entities
                         break;
                 }
                 // Random yaw from -100 to 360 in steps of 10.
-                lego.SetRotationY(RandomWithStep(-100f, rotatePerSec, 10));
+                lego.SetRotationY(RandomWithStep(-100f, maxYaw, 10));
                 lego.SetPosition(position);
 
                 // Side placement first, then any leftover overlap is resolved by moving forward.
@@ -610,7 +610,7 @@ namespace Telretor.Application.Entities
         static bool CheckCollisionWithElements(Node node)
         {
             var col = node.GetComponent<Collider>();
-            var collider = new Bounds(new Vector3(col.bounds.center.x, node.GetPosition().y, col.bounds.center.z), new Vector3(Math.Max(col.bounds.size.x, col.bounds.size.z) + 1, col.bounds.size.y, Math.Max(col.bounds.size.x, col.bounds.size.z) + 1));
+            var nodeBounds = new Bounds(new Vector3(col.bounds.center.x, node.GetPosition().y, col.bounds.center.z), new Vector3(Math.Max(col.bounds.size.x, col.bounds.size.z) + 1, col.bounds.size.y, Math.Max(col.bounds.size.x, col.bounds.size.z) + 1));
 
             foreach (var element in PoolsManager.GetPoolsElements<TableObject>())
             {
@@ -623,7 +623,7 @@ namespace Telretor.Application.Entities
 
                 Bounds bounds = new Bounds(new Vector3(check.bounds.center.x, node.GetPosition().y, check.bounds.center.z), new Vector3(Math.Max(check.bounds.size.x, check.bounds.size.z) + 1, check.bounds.size.y, Math.Max(check.bounds.size.x, check.bounds.size.z) + 1));
 
-                if (collider.Intersects(bounds) == true) { return true; }
+                if (nodeBounds.Intersects(bounds) == true) { return true; }
             }
             return false;
         }

@@ -17,9 +17,7 @@ namespace Telretor.Application.Entities
         {
             base.OnCreate();
 
-            int index = UnityEngine.Random.Range(0, meshes.Length);
-            Mesh mesh = meshes[index];
-            GetComponent<MeshFilter>().mesh = mesh;
+            GetComponent<MeshFilter>().mesh = meshes[UnityEngine.Random.Range(0, meshes.Length)];
 
             GetComponent<Vertex>().SetColor(colors[UnityEngine.Random.Range(0, colors.Length)]);
         }

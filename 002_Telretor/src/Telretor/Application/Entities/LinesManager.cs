@@ -70,7 +70,7 @@ namespace Telretor.Application.Entities
                 }
             }
 
-            bool b = false;
+            bool outOfPoints = false;
             int lastIndex = 0;
             int j = 0;
             for (int i = startingPoint; i < points.Count; i++)
@@ -95,7 +95,7 @@ namespace Telretor.Application.Entities
                     // Too few points left for a full dash: stop without drawing a short one.
                     if (lastIndex + 1 >= points.Count)
                     {
-                        b = true;
+                        outOfPoints = true;
                         break;
                     }
 
@@ -106,7 +106,7 @@ namespace Telretor.Application.Entities
                     lastIndex++;
                 }
 
-                if (b) break;
+                if (outOfPoints) break;
 
                 BuildLineRendererLine(chunk);
 
@@ -116,7 +116,7 @@ namespace Telretor.Application.Entities
                 {
                     if (j + 1 >= points.Count)
                     {
-                        b = true;
+                        outOfPoints = true;
                         break;
                     }
 
@@ -135,7 +135,7 @@ namespace Telretor.Application.Entities
 
                 // The loop's i++ then moves one point further, so the next dash starts at j + 1.
                 i = j;
-                if (b) break;
+                if (outOfPoints) break;
             }
         }
 

@@ -2,7 +2,7 @@ using System;
 using DG.Tweening;
 using Telretor.Application;
 using UnityEngine;
-using MP = Telretor.Platform;
+using Telretor.Platform;
 using Object = UnityEngine.Object;
 
 namespace Telretor.Application.Entities
@@ -82,7 +82,7 @@ namespace Telretor.Application.Entities
 
                 Tweener_Misc.Finish(this, () =>
                 {
-                    MP.Media.MakeScreenshot(shareRenderTexture, () =>
+                    Media.MakeScreenshot(shareRenderTexture, () =>
                     {
                         Telretor.Entities.Node_Camera.SetRenderTexture(this, shareRenderTexture);
                     }, () =>

@@ -13,9 +13,7 @@ namespace Telretor.Application.Entities
         protected override void OnCreate()
         {
             base.OnCreate();
-            int index = UnityEngine.Random.Range(0, meshes.Length);
-            Mesh mesh = meshes[index];
-            GetComponent<MeshFilter>().mesh = mesh;
+            GetComponent<MeshFilter>().mesh = meshes[UnityEngine.Random.Range(0, meshes.Length)];
         }
 
         /// <summary>

@@ -78,7 +78,6 @@ namespace Telretor.Application.Entities
 
 		public static Vector3 GetNextPoint()
 		{
-			int localPointCount = points.Count;
 			// Throws if pointsCollected has reached points.Count.
 			return Node_Position.GetPosition(points[pointsCollected]);
 		}
@@ -104,7 +103,7 @@ namespace Telretor.Application.Entities
 			// currentLevel is used 1-based here.
 			firstPoint = Node_Position.GetPosition(points[0]);
 			Node_Position.SetPosition(
-				(Node)PoolsManager.CreateElement<FinishLine>(),
+				PoolsManager.CreateElement<FinishLine>(),
 				0.0f,
 				0.03f,
 				firstPoint.z + LevelsManager.structure.levels[LevelsManager.currentLevel - 1].distance
@@ -180,8 +179,7 @@ namespace Telretor.Application.Entities
 			// Nine points give eight curve segments at start.
 			for (int i = 0, count = 9; i < count; i++)
 			{
-				var z = currentPointZ;
-				SpawnPoint(z);
+				SpawnPoint(currentPointZ);
 				currentPointZ += SettingsManager.application.pointsFrequency;
 			}
 
@@ -248,9 +246,9 @@ namespace Telretor.Application.Entities
 			// control points to opposite sides.
 			Vector3 perpendicular = Vector3.Cross(dir.normalized, Vector3.up);
 
-			var count = SettingsManager.application.allowedAmplitudes.Length-1;
+			var maxAmplitudeIndex = SettingsManager.application.allowedAmplitudes.Length-1;
 
-			if(amplitudeIndex == count && !isAmplitudeIndexDecreasing)
+			if(amplitudeIndex == maxAmplitudeIndex && !isAmplitudeIndexDecreasing)
             {
 				isAmplitudeIndexDecreasing = true;
 			}else if(amplitudeIndex == 0 && isAmplitudeIndexDecreasing)
@@ -264,7 +262,7 @@ namespace Telretor.Application.Entities
 				amplitudeIndex++;
 
 			// Keeps the index in range when allowedAmplitudes has a single entry.
-			amplitudeIndex = Mathf.Clamp(amplitudeIndex, 0, count);
+			amplitudeIndex = Mathf.Clamp(amplitudeIndex, 0, maxAmplitudeIndex);
 
 			float amplitude = SettingsManager.application.allowedAmplitudes[amplitudeIndex];
 

@@ -84,13 +84,12 @@ namespace Telretor.Application.Entities
         {
 			RoomItems[] roomItemsTypes = (RoomItems[])Enum.GetValues(typeof(RoomItems));
 
-			List<RoomItems> roomItemsList = new List<RoomItems>();
-			roomItemsList = roomItemsTypes.ToList();
+			List<RoomItems> roomItemsList = roomItemsTypes.ToList();
 
 			// Listing CHAIR a second time makes chairs more likely to be picked.
 			roomItemsList.Add(RoomItems.CHAIR);
 
-			int roomItemsLeftRestriction = 3;
+			int maxRecentItems = 3;
 
 			float shelfPadding = 130;
 			float side = 20;
@@ -114,7 +113,7 @@ namespace Telretor.Application.Entities
 			float shelfDistMultiplyer = 1;
 
             // Keeps only the last three picks per side.
-            if (items.Count > roomItemsLeftRestriction)
+            if (items.Count > maxRecentItems)
             {
 				items.RemoveAt(0);
 			}

@@ -22,9 +22,7 @@ namespace Telretor.Application.Entities
         {
             base.OnCreate();
             // Throws when meshes is empty.
-            var meshId = UnityEngine.Random.Range(0, meshes.Length);
-            var tempMesh = meshes[meshId];
-            GetComponent<MeshFilter>().mesh = tempMesh;
+            GetComponent<MeshFilter>().mesh = meshes[UnityEngine.Random.Range(0, meshes.Length)];
         }
     }
 }

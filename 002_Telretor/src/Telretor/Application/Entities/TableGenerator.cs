@@ -138,13 +138,12 @@ namespace Telretor.Application.Entities
 
             // Floor covers the last block plus 400 units; for a last block at z 160 that gives
             // (560/100) = 5 tiles.
-            float l = planeList[planeList.Count - 1].position.z + 4 * floorDistance;
-            int count = (int)(l / 100);
-            float floorPos = -13.1f;
+            float floorEndZ = planeList[planeList.Count - 1].position.z + 4 * floorDistance;
+            int count = (int)(floorEndZ / floorDistance);
             for (int i = 0; i < count; i++)
             {
                 var floor = PoolsManager.GetPool<Floor>().Create();
-                Vector3 vect = new Vector3(0, floorPos, curFloorZ);
+                Vector3 vect = new Vector3(0, floorY, curFloorZ);
                 floor.SetPosition(vect);
                 curFloorZ += floorDistance;
                 items.Add(floor);
@@ -177,8 +176,8 @@ namespace Telretor.Application.Entities
 
         public static void SpawnAdditionalPlanes()
         {
-            int planes = 4;
-            for (int x = 0; x < planes; x++)
+            int planeCount = 4;
+            for (int x = 0; x < planeCount; x++)
             {
                 GenerateSingleBlock();
             }
@@ -190,13 +189,13 @@ namespace Telretor.Application.Entities
         /// </summary>
         public static void GenerateSingleBlock(bool addToList = true)
         {
-            float z = 0f;
+            float y = 0f;
             float floorOffset = 10;
 
             float x = 0f;
 
             var item = PoolsManager.GetPool<Ground>().Create();
-            item.SetPosition(x, z, currentZ);
+            item.SetPosition(x, y, currentZ);
             items.Add(item);
             groundElements.Add(item);
 
