@@ -296,12 +296,12 @@ namespace Telretor.Application.Screens
             while (true)
             {
                 yield return new WaitForSeconds(2);
-                foreach (Node socialImageScale in socialImage)
+                foreach (Node image in socialImage)
                 {
-                    socialImageScale.Sequence(
-                    Tweener_Scale.Scale(socialImageScale, 0.1f, 0.9f),
-                    Tweener_Scale.Scale(socialImageScale, 0.07f, 1.05f),
-                    Tweener_Scale.Scale(socialImageScale, 0.05f, 1)
+                    image.Sequence(
+                    Tweener_Scale.Scale(image, 0.1f, 0.9f),
+                    Tweener_Scale.Scale(image, 0.07f, 1.05f),
+                    Tweener_Scale.Scale(image, 0.05f, 1)
                     );
                 }
                 

@@ -42,13 +42,13 @@ namespace Telretor.Application.Screens
         {
         }
 
-        void OnRewardShow(int rewardcount)
+        void OnRewardShow(int count)
         {
             reward = true;
             // A reward show is treated as a bonus run, so StartAnimation hides the bonus button
             // and continues by itself.
             bonus = true;
-            rewardCount = rewardcount;
+            rewardCount = count;
             Show();
         }
         protected override void OnStartShowing()
@@ -127,7 +127,7 @@ namespace Telretor.Application.Screens
                 BonusButton.Destroy();
                 // In bonus mode the screen leaves by itself after 4 seconds and goes back to the
                 // previous state.
-                Sequence(Tweener.Delay(this,4),Tweener.Finish(this,ContinueMethod));
+                Sequence(Tweener.Delay(this,4),Tweener.Finish(this,HideAndContinue));
             }
             
            
@@ -198,7 +198,7 @@ namespace Telretor.Application.Screens
         }
 
 
-        void ContinueMethod()
+        void HideAndContinue()
         {
             Hide(() => { StatesManager.ChangeState(StatesManager.previousState); });
         }

@@ -84,7 +84,7 @@ namespace Telretor.Application.Screens
 
         }
 
-        private void Check()
+        private void ArrangeToggles()
         {
             if(Vibration.Support() == true)
             {
@@ -110,7 +110,7 @@ namespace Telretor.Application.Screens
             Buttons();
 
             base.OnStartShowing();
-            Check();
+            ArrangeToggles();
             coinsText.SetData(Managers.CounterManager.values.currency);
 
 

@@ -53,9 +53,9 @@ namespace Telretor.Application.Screens
             base.FixedUpdate();
 
             if (activeScreen)
-                SelectedItems();
+                UpdateSelectedItem();
 
-            ItemsAction();
+            ScaleItems();
         }
         private void MagnetOnItems()
         {
@@ -65,7 +65,7 @@ namespace Telretor.Application.Screens
         /// <summary>
         /// Items are scaled by distance from screen centre X, and slot 0 is never rescaled.
         /// </summary>
-        private void ItemsAction()
+        private void ScaleItems()
         {
             for (int i = 0; i < items.Count; i++)
             {
@@ -86,7 +86,7 @@ namespace Telretor.Application.Screens
                 }
             }
         }
-        private void SelectedItems()
+        private void UpdateSelectedItem()
         {
             // Rounds the content offset to the nearest slot. With spaceX 200, x=-350 gives
             // (-350-100)/200 = -2 with truncation, so slot 2. The clamp keeps the index inside
@@ -549,36 +549,5 @@ namespace Telretor.Application.Screens
             }
         }
         #endregion
-    }
-    public class Tutorial : Screen
-    {
-        public override void Subscribe()
-        {
-            EventsManager.Tutorial += Show;
-            EventsManager.Game += Hide;
-        }
-        public override void Unsubscribe()
-        {
-        }
-
-        protected override void OnStartShowing()
-        {
-            base.OnStartShowing();
-        }
-
-        protected override void OnFinishShowing()
-        {
-            base.OnFinishShowing();
-        }
-
-        protected override void OnStartHiding()
-        {
-            base.OnStartHiding();
-        }
-
-        protected override void OnFinishHiding()
-        {
-            base.OnFinishHiding();
-        }
     }
 }
